@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for scene views: registers with the event manager in Start, refreshes texts when the
+/// language changes, and deregisters before a scene switch.
+/// </summary>
+public abstract class ViewController : MonoBehaviour, IEventObserver
+{
+    protected abstract void UpdateLabelsAndTexts();
+
+    protected virtual void Awake()
+    {
+    }
+
+    /// <summary>
+    /// Subclasses that override Start without calling base never register for events.
+    /// </summary>
+    protected virtual void Start()
+    {
+        EventManager m_eventManager = Singleton<EventManager>.Instance;
+        m_eventManager.RegisterObserver(this);
+    }
+
+    // Update is called once per frame
+    protected virtual void Update()
+    {
+        
+    }
+
+    public virtual void EventStarted(GameEvent startedEvent)
+    {
+        if (startedEvent == GameEvent.settings_languageChanged) {
+            UpdateLabelsAndTexts();
+        } else if (startedEvent == GameEvent.gameManagement_sceneAboutToSwitch) {
+            EventManager m_eventManager = Singleton<EventManager>.Instance;
+            m_eventManager.DeregisterObserver (this);
+        }
+    }
+
+    public virtual void EventEnded(GameEvent endedEvent)
+    {
+
+    }
+}
