@@ -1,43 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GameEvent
-{
-    unset = 0,
-    crateAButtonPressed,
-    crateALiftFinished,
-    crateAFinalPositionReached,
-    crateATransformationFinished,
-    crateAGainKeyObtainedDialogueFinished,
-    crateBButtonPressed,
-    crateBLiftFinished,
-    crateBFinalPositionReached,
-    crateBTransformationFinished,
-    crateBGainKeyObtainedDialogueFinished,
-    crateCButtonPressed,
-    crateCLiftFinished,
-    crateCFinalPositionReached,
-    crateCTransformationFinished,
-    crateCGainKeyObtainedDialogueFinished,
-    previousEventsAffectedMapFinished,
-    player1LongRangeAttackButtonPressed,
-    player2LongRangeAttackButtonPressed,
-    player1RangedAttackHappening,
-    player2RangedAttackHappening,
-    player1RangedAttackFinished,
-    player2RangedAttackFinished,
-    gateTransformationFinished,
-    fourthKeyObtained,
-    gateDisappeared,
-    playerSwapped,
-    player1Died,
-    player2Died,
-    gameWinLoseFinished,
-    initialShortPlayerDialoguefinished,
-    initialTallPlayerDialoguefinished,
-    doorOpened
-}
-
 // notifies all currently registered observers whenever an event with the same name as supplied in the first param is invoked
 public class EventManager : Singleton<EventManager>
 {
@@ -163,8 +126,8 @@ public class EventManager : Singleton<EventManager>
 
     public void StartEvent(GameEvent eventToStart)
     {
-        // An unset event is only logged, and observers are still notified with it.
-        if(GameEvent.unset == eventToStart)
+        // An unknown event is only logged, and observers are still notified with it.
+        if(GameEvent.unknown == eventToStart)
         {
             Debug.Log("EventManager::StartEvent called with unknown event.");
         }
@@ -193,7 +156,7 @@ public class EventManager : Singleton<EventManager>
 
     public void EndEvent(GameEvent eventToEnd)
     {
-        if (GameEvent.unset == eventToEnd)
+        if (GameEvent.unknown == eventToEnd)
         {
             Debug.Log("EventManager::EndEvent called with unknown event.");
         }

@@ -1,0 +1,136 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+// The host's part of Unity: it registers the scenes, loads "title" and runs the commands a person
+// would give in the headset, one frame or more each.
+public static class Host
+{
+    // dataPath: the data folder, or null for the setting.
+    public static void Start(string dataPath)
+    {
+        EngineHost.Reset(dataPath);
+        Scenes.Register();
+        SceneManager.LoadScene("title");
+        // The scene loads at the end of the first frame and starts in the second.
+        EngineHost.Frame();
+        EngineHost.Frame();
+    }
+
+    // Runs one command; false for quit.
+    public static bool Run(string line)
+    {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return true;
+        }
+        try
+        {
+            switch (words[0])
+            {
+                case "key":
+                    Input.Press(Enum.Parse<KeyCode>(words[1], true));
+                    EngineHost.Frame();
+                    break;
+                case "wait":
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    Click(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                    EngineHost.Frame();
+                    break;
+                case "select":
+                    Find(words[1]).GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
+                    EngineHost.Frame();
+                    break;
+                case "texts":
+                    foreach (string text in Texts())
+                    {
+                        Console.WriteLine(text);
+                    }
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, texts, quit");
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException || e is NullReferenceException)
+        {
+            Console.WriteLine("Cannot run '" + line + "': " + e.Message);
+        }
+        return true;
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(seconds / Time.FrameLength); i++)
+        {
+            EngineHost.Frame();
+        }
+    }
+
+    // Every active text, with its object's path: the screen.
+    public static string[] Texts()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Component>()
+            .Select(c => c is TMP_Text pro ? (c, pro.text) : c is Text text ? (c, text.text) : (null, null))
+            .Where(t => t.Item1 != null && ((Behaviour)t.Item1).enabled)
+            .Select(t => Path(t.Item1.transform) + ": " + t.Item2?.Replace("\n", "\\n")).ToArray();
+    }
+
+    private static string Path(Transform t)
+    {
+        return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    }
+
+    private static GameObject Find(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            throw new ArgumentException("no active object " + name);
+        }
+        return go;
+    }
+
+    // What a button's onClick does: calls that public method of the component on the named object.
+    private static void Click(string objectName, string methodName, string argument)
+    {
+        foreach (Component component in Find(objectName).GetComponents<Component>())
+        {
+            MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
+            if (method != null)
+            {
+                object[] args = argument == null ? new object[0] : new[] { Convert(argument, method.GetParameters()[0].ParameterType) };
+                try
+                {
+                    method.Invoke(component, args);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+                return;
+            }
+        }
+        throw new ArgumentException(objectName + " has no public " + methodName + " taking " + (argument == null ? "nothing" : "one argument"));
+    }
+
+    private static object Convert(string value, Type type)
+    {
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, value, true);
+        }
+        return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+}
