@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Unity.Profiling;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Animations;
 using UnityEngine.Events;
 
 /// <summary>

@@ -11,7 +11,7 @@ public class PatientActionInterface : MonoBehaviour
         
     }
 
-    public void AddActionItem(ActionType type)
+    public void AddActionItem(PatientInteractionButtonType type)
     {
         // Needs a prefab named ActionType under a Resources folder with a PatientActionItem on it;
         // if it is missing, this line throws.
@@ -27,7 +27,7 @@ public class PatientActionInterface : MonoBehaviour
     /// <summary>
     /// Keeps one item per action type; a repeat request for a type already present adds nothing.
     /// </summary>
-    public void AddActionItemIfNotAvailable(ActionType type)
+    public void AddActionItemIfNotAvailable(PatientInteractionButtonType type)
     {
         var found = false;
         

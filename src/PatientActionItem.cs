@@ -7,7 +7,7 @@ public class PatientActionItem : MonoBehaviour
     /// <summary>
     /// Serialized so the prefab has a default type until SetActionType replaces it.
     /// </summary>
-    [SerializeField] private ActionType _actionType;
+    [SerializeField] private PatientInteractionButtonType _actionType;
 
     private PatientActionInterface _controller;
 
@@ -22,7 +22,7 @@ public class PatientActionItem : MonoBehaviour
         _controller = controller;
     }
     
-    public ActionType GetActionType()
+    public PatientInteractionButtonType GetActionType()
     {
         return _actionType;
     }
@@ -33,7 +33,7 @@ public class PatientActionItem : MonoBehaviour
         
     }
     
-    public void SetActionType(ActionType actionType)
+    public void SetActionType(PatientInteractionButtonType actionType)
     {
         _actionType = actionType;
     }

@@ -1,3 +1,7 @@
+/// <summary>
+/// The patient actions: the buttons of the patient window (PatientInteractionWindowManager parses
+/// their names), and the type of PatientActionInterface's action items.
+/// </summary>
 [System.Serializable]
 public enum PatientInteractionButtonType
 {

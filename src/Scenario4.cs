@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using EasyButtons;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Tilemaps;
 
 /// <summary>
 /// Scenario logic for the stroke patient. The patient moves through states -1 to 7. The shared
@@ -12,6 +10,11 @@ using UnityEngine.Tilemaps;
 /// </summary>
 public class Scenario4 : Scenario
 {
+    /// <summary>
+    /// The local copy of the counter is the base class's al, so GetScenarioState(), which
+    /// TransitionManager and MainTabletInterface read, returns the state applied here.
+    /// </summary>
+    private int _scenarioState { get { return al; } set { al = value; } }
 
     public GameObject _objectCharacterPatient;
     public AssessmentInterface _assessmentInterface;

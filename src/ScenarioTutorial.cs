@@ -1,7 +1,3 @@
-using WELNORO.Extended.Input;
-using WELNORO.InteractionSystem;
-using WELNORO.SteamVR;
-using WELNORO2_VR;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Plays voice lines through one shared AudioSource and spawns general sound prefabs from

@@ -351,7 +351,7 @@ namespace UnityEngine
                         if (value == null && !type.IsAbstract)
                         {
                             GameObject child = NewChild(c, f.Name);
-                            value = type == typeof(Transform) ? child.transform : child.AddComponent(type);
+                            value = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                         }
                     }
                     if (value != null)

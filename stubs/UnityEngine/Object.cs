@@ -134,7 +134,8 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            _transform = new Transform();
+            // Every object's transform is a RectTransform, so UI code may cast any of them.
+            _transform = new RectTransform();
             _transform._gameObject = this;
             _components.Add(_transform);
             EngineHost.Register(this);
@@ -393,7 +394,7 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)

@@ -19,7 +19,7 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
-    public static class SceneManager
+    public class SceneManager
     {
         private static readonly Dictionary<string, Action> _builders = new Dictionary<string, Action>();
         private static string _pending;

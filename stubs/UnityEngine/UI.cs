@@ -11,12 +11,19 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public Color color = Color.white;
+        public FontStyle fontStyle;
+    }
+
+    public class ScrollRect : MonoBehaviour
+    {
+        public float verticalNormalizedPosition;
     }
 
     public class Image : MonoBehaviour
     {
         public Sprite sprite;
         public Color color = Color.white;
+        public float fillAmount = 1f;
     }
 
     public class Button : MonoBehaviour
@@ -44,12 +51,20 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public class RectTransform : Component
+    public class RectTransform : Transform
     {
     }
 
     public class Sprite : Object
     {
+    }
+
+    public enum FontStyle
+    {
+        Normal,
+        Bold,
+        Italic,
+        BoldAndItalic
     }
 }
 
