@@ -135,8 +135,8 @@ public class DialogueViewController : MonoBehaviour
         } else {
             _dialogueObject.SetActive(false);
         }
-        // The game is marked as in dialogue before the manager's answer is known, so it stays set
-        // if the start fails.
+        // The game is marked as in dialogue before the manager's answer is known; a failed start
+        // undoes it below.
         Singleton<GameManager>.Instance.SetIsInDialogue(true);
         Debug.Log("Start Dialogue "+dialogueKey);
         if(_dialogueMgr.StartDialogue(dialogueKey)){
@@ -160,6 +160,11 @@ public class DialogueViewController : MonoBehaviour
             
         } else {
             Debug.Log("Is not Okay");
+            // Nothing started: undo the panel and the flag set above, unless a dialogue still runs.
+            if(!HasDialogue()) {
+                _dialogueObject.SetActive(false);
+                Singleton<GameManager>.Instance.SetIsInDialogue(false);
+            }
         }
     }
 
@@ -401,6 +406,7 @@ public class DialogueViewController : MonoBehaviour
                 _hideOnDialogue[i].SetActive(_hideOnDialogueMemory[i]);
             }
             _hideOnDialogueMemory.Clear();
+            _dialogueMgr.EndDialogue();
             if(_scenarioManager != null) {
                 _scenarioManager.AddPlayedDialogue(_currentDialogueKey);
             }

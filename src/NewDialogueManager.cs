@@ -40,6 +40,7 @@ public class NewDialogueManager : MonoBehaviour
 	void Start()
 	{
 		_choiceTracker = new DialogueChoiceTracker();
+		_choiceTracker.ResetTrackedDialogueList();
 		// The seen tracker is looked up by object and component name. It stays null if either one
 		// is missing.
 		GameObject seenTrackerGameObj = GameObject.Find("DialogueSeenTracker");

@@ -349,7 +349,7 @@ public class ScenarioManager : MonoBehaviour, IEventObserver
         }
         else if (Input.GetKeyDown(KeyCode.Alpha3))
         {
-            Singleton<LanguageManager>.Instance.SetLanguage("dk", true);
+            Singleton<LanguageManager>.Instance.SetLanguage("da", true);
         }
        
     }

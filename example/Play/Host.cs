@@ -91,9 +91,16 @@ public static class Host
         return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
     }
 
+    // NAME, or NAME[N] for the N-th active object of that name (from 1), such as an answer button.
     private static GameObject Find(string name)
     {
-        GameObject go = GameObject.Find(name);
+        int index = 1;
+        if (name.EndsWith("]") && name.Contains('['))
+        {
+            index = int.Parse(name.Substring(name.LastIndexOf('[') + 1).TrimEnd(']'));
+            name = name.Substring(0, name.LastIndexOf('['));
+        }
+        GameObject go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).Skip(index - 1).FirstOrDefault();
         if (go == null)
         {
             throw new ArgumentException("no active object " + name);

@@ -37,6 +37,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Application.SetDataPath(dataPath);
             PlayerPrefs.Reset();
+            Resources.Reset();
         }
 
         // One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, then destruction and a pending scene load.
@@ -345,8 +346,8 @@ namespace UnityEngine
                     {
                         if (type.Assembly != typeof(Object).Assembly)
                         {
-                            value = _objects.Where(go => !go._destroyed && (go._isPrefab == c.gameObject._isPrefab))
-                                .SelectMany(go => go._components).FirstOrDefault(o => type.IsInstanceOfType(o));
+                            IEnumerable<GameObject> scope = c.gameObject._isPrefab ? c.transform.root.SelfAndDescendants().Select(t => t.gameObject) : SceneObjects();
+                            value = scope.SelectMany(go => go._components).FirstOrDefault(o => type.IsInstanceOfType(o));
                         }
                         if (value == null && !type.IsAbstract)
                         {

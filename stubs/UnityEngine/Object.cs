@@ -202,7 +202,17 @@ namespace UnityEngine
 
         public Component GetComponent(string type)
         {
-            return _components.FirstOrDefault(c => c.GetType().Name == type);
+            return _components.FirstOrDefault(c =>
+            {
+                for (Type t = c.GetType(); t != null; t = t.BaseType)
+                {
+                    if (t.Name == type)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            });
         }
 
         public T[] GetComponents<T>()

@@ -209,15 +209,39 @@ namespace UnityEngine
         }
     }
 
-    // Resources/<path>.json or .txt is a TextAsset; a missing path gives null.
+    // Resources/<path>.json or .txt is a TextAsset; <path>.prefab a prefab in the stand-in's plain
+    // form: one component type a line, "Child/Type" for a named child's; <path>.wav, .mp3 or .ogg a
+    // blank AudioClip. A missing path gives null.
     public static class Resources
     {
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
 
         public static Object Load(string path)
         {
-            string file = new[] { ".json", ".txt" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
-            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            if (_loaded.TryGetValue(path, out Object asset) && asset != null)
+            {
+                return asset;
+            }
+            string file = new[] { ".json", ".txt", ".prefab", ".wav", ".mp3", ".ogg" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
+            switch (Path.GetExtension(file))
+            {
+                case null:
+                    return null;
+                case ".prefab":
+                    asset = LoadPrefab(Path.GetFileName(path), File.ReadAllLines(file));
+                    break;
+                case ".json":
+                case ".txt":
+                    asset = new TextAsset(File.ReadAllText(file));
+                    break;
+                default:
+                    asset = new AudioClip();
+                    break;
+            }
+            asset.name = Path.GetFileName(path);
+            _loaded[path] = asset;
+            return asset;
         }
 
         public static T Load<T>(string path) where T : Object
@@ -229,6 +253,47 @@ namespace UnityEngine
         {
             Object asset = Load(path);
             return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+        }
+
+        private static GameObject LoadPrefab(string name, string[] lines)
+        {
+            GameObject root = null;
+            EngineHost.Build(() =>
+            {
+                root = new GameObject(name) { _isPrefab = true };
+                foreach (string line in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+                {
+                    GameObject target = root;
+                    string typeName = line;
+                    if (line.Contains('/'))
+                    {
+                        string child = line.Substring(0, line.LastIndexOf('/'));
+                        typeName = line.Substring(child.Length + 1);
+                        target = root.transform.Find(child)?.gameObject;
+                        if (target == null)
+                        {
+                            target = new GameObject(child) { _isPrefab = true };
+                            target.transform.SetParent(root.transform, false);
+                        }
+                    }
+                    Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                        .FirstOrDefault(t => (t.FullName == typeName || t.Name == typeName) && typeof(Component).IsAssignableFrom(t));
+                    if (type == null)
+                    {
+                        throw new InvalidOperationException("prefab " + name + ": no component type " + typeName);
+                    }
+                    if (target.GetComponent(type) == null)
+                    {
+                        target.AddComponent(type);
+                    }
+                }
+            });
+            return root;
+        }
+
+        internal static void Reset()
+        {
+            _loaded.Clear();
         }
     }
 }
