@@ -110,10 +110,12 @@ public class TestViewController : ViewController
 
     private void ClearCurrentSelectedInterfaceInteractable()
     {
+        m_currentSelectedInterfaceInteractable = null;
     }
 
     void CollideWithInterfaceInteractable(InterfaceInteractable collidedInterfaceInteractible)
     {
+        m_currentSelectedInterfaceInteractable = collidedInterfaceInteractible;
     }
 
     public void Action3Selected()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TMPro;
 
-public class Thermometer : VireThrowable, IEventObserver
+public class Thermometer : WelnoroThrowable, IEventObserver
 {
     [SerializeField]
     private ScenarioManager _scenarioManager;

@@ -105,7 +105,7 @@ public class ThrowableDropzone : MonoBehaviour
     /// </summary>
     public void RemoveItem(VireThrowable item, bool respawn = false)
     {
-        if (_currentHeldItem == item)
+        if (_currentHeldItem != null && _currentHeldItem == item)
         {
             // Rotation stays frozen, but the position constraints are cleared so the item can move
             // again.

@@ -6,6 +6,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Valve.VR;
+using Valve.VR.InteractionSystem;
 
 // The host's part of Unity: it registers the scenes, loads "title" and runs the commands a person
 // would give in the headset, one frame or more each.
@@ -49,6 +51,30 @@ public static class Host
                     Find(words[1]).GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
                     EngineHost.Frame();
                     break;
+                case "grab":
+                    Hand.GetHand(words[2] == "left" ? SteamVR_Input_Sources.LeftHand : SteamVR_Input_Sources.RightHand).AttachObject(Find(words[1]));
+                    EngineHost.Frame();
+                    break;
+                case "release":
+                    Hand hand = Hand.HoldingHand(Find(words[1]));
+                    if (hand == null)
+                    {
+                        throw new ArgumentException(words[1] + " is not held");
+                    }
+                    hand.DetachObject(Find(words[1]));
+                    EngineHost.Frame();
+                    break;
+                case "touch":
+                    Touch(Find(words[1]), Find(words[2]));
+                    EngineHost.Frame();
+                    break;
+                case "press":
+                    SteamVR_Input_Sources source = words[1] == "left" ? SteamVR_Input_Sources.LeftHand : SteamVR_Input_Sources.RightHand;
+                    SteamVR_Actions.default_InteractUI.SetState(source, true);
+                    EngineHost.Frame();
+                    SteamVR_Actions.default_InteractUI.SetState(source, false);
+                    EngineHost.Frame();
+                    break;
                 case "texts":
                     foreach (string text in Texts())
                     {
@@ -58,7 +84,7 @@ public static class Host
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, texts, quit");
+                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, grab OBJECT left|right, release OBJECT, touch OBJECT OTHER, press left|right, texts, quit");
                     break;
             }
         }
@@ -106,6 +132,26 @@ public static class Host
             throw new ArgumentException("no active object " + name);
         }
         return go;
+    }
+
+    // OTHER's collider, with its tag, enters OBJECT's trigger: both get OnTriggerEnter with the
+    // other's collider, as in Unity.
+    private static void Touch(GameObject target, GameObject other)
+    {
+        Collider otherCollider = other.GetComponent<Collider>();
+        if (otherCollider == null)
+        {
+            throw new ArgumentException(other.name + " has no collider");
+        }
+        foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
+        {
+            EngineHost.Send(script, "OnTriggerEnter", otherCollider);
+        }
+        Collider targetCollider = target.GetComponent<Collider>();
+        foreach (MonoBehaviour script in targetCollider == null ? new MonoBehaviour[0] : other.GetComponents<MonoBehaviour>())
+        {
+            EngineHost.Send(script, "OnTriggerEnter", targetCollider);
+        }
     }
 
     // What a button's onClick does: calls that public method of the component on the named object.

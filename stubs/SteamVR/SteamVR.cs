@@ -111,6 +111,10 @@ namespace Valve.VR
     public static class SteamVR_Actions
     {
         private static readonly SteamVR_Action_Vibration _defaultHaptic = new SteamVR_Action_Vibration();
+        private static readonly SteamVR_Action_Boolean _defaultInteractUI = new SteamVR_Action_Boolean();
+
+        // The controllers' select button, which the host presses.
+        public static SteamVR_Action_Boolean default_InteractUI { get { return _defaultInteractUI; } }
 
         public static SteamVR_Action_Vibration default_Haptic { get { return _defaultHaptic; } }
     }
