@@ -37,9 +37,7 @@ public class AudioManager : Singleton<AudioManager>
     #region bgms
     public void SetBGMs(List<AudioTrack> bgms)
     {
-        // Clear empties the previously supplied list object itself. The new list is then kept by
-        // reference, so later changes by the caller show up here.
-        _bgms.Clear();
+        // The new list is kept by reference, so later changes by the caller show up here.
         _bgms = bgms;
 
         // ensure all audio tracks are treated as background music and are looping
@@ -159,8 +157,7 @@ public class AudioManager : Singleton<AudioManager>
     // the supplied sounds should all be effects (i.e. should be played on top any already playing audio rather than over it)
     public void SetGeneralEffects(List<AudioTrack> sounds)
     {
-        // Same as SetBGMs: the old list object is emptied and the new one is kept by reference.
-        _generalEffects.Clear();
+        // Same as SetBGMs: the new list is kept by reference.
         _generalEffects = sounds;
 
         // ensure all audio tracks are treated as effects and are not looping
@@ -285,8 +282,7 @@ public class AudioManager : Singleton<AudioManager>
     // the supplied sounds should all be effects (i.e. should be played on top any already playing audio rather than over it)
     public void SetGameEffects(List<AudioTrack> sounds)
     {
-        // Same as SetBGMs: the old list object is emptied and the new one is kept by reference.
-        _gameEffects.Clear();
+        // Same as SetBGMs: the new list is kept by reference.
         _gameEffects = sounds;
 
         // ensure all audio tracks are treated as effects and are not looping

@@ -215,7 +215,7 @@ public class DialogueViewController : MonoBehaviour
         }
 
         //============== DELETE PREVIOUS MESSAGES
-        foreach (Transform item in _messagePanel.GetComponentsInChildren<Transform>())
+        foreach (Transform item in _messagePanel.GetComponentsInChildren<Transform>(true))
         {
             // GetComponentsInChildren includes the panel itself, so it is skipped to avoid
             // destroying the container.
@@ -321,7 +321,7 @@ public class DialogueViewController : MonoBehaviour
         }
 
         //============== DELETE OLD ANSWERS
-        foreach (Transform item in _answersPanel.GetComponentsInChildren<Transform>())
+        foreach (Transform item in _answersPanel.GetComponentsInChildren<Transform>(true))
         {
             if (item != _answersPanel.transform)
                 Destroy(item.gameObject);

@@ -948,6 +948,7 @@ public class Scenario2 : Scenario
         {
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Morphine 2,5mg has been given to the patient.");
             _tabletController.DisableMedItem(MedType.morphineIV_2_5mg);
+            _gaveMorphine_2_5mg = true;
             // Morphine moves stages 3 and 4 to 5. Stage 5 is rewritten to 5, which leaves the
             // cached stage unchanged, so no refresh follows.
             if (!CheckState8Conditions()) 
@@ -971,6 +972,7 @@ public class Scenario2 : Scenario
         {
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Paracetamol 1g has been given to the patient.");
             _tabletController.DisableMedItem(MedType.paracetamol_iv_1g);
+            _gaveParacetamol = true;
             // Paracetamol moves stages 3, 4 and 5 to 7.
             if (!CheckState8Conditions()) 
             {
@@ -991,6 +993,7 @@ public class Scenario2 : Scenario
         {
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Pipercillin has been given to the patient.");
             _tabletController.DisableMedItem(MedType.piperacillin);
+            _gavePipercillin = true;
             // Each of these branches writes back the current stage, so piperacillin never changes
             // the stage here. Its effect is only through the state-8 check.
             if (!CheckState8Conditions()) 
@@ -1126,7 +1129,7 @@ public class Scenario2 : Scenario
         }
         else if (startedEvent == GameEvent.insulinPenUsed)
         {
-            SetPatientReadyForGlucometer(true);
+            _hasGlucoseStitch = true;
         }
         else if (startedEvent == GameEvent.scenario2_transitionIntoProperBedrest)
         {

@@ -90,9 +90,8 @@ public class TimeManager : MonoBehaviour, IEventObserver
             StartTimeEvent();
         };
 
-        // The hour is allowed to reach 24 before rolling over, so 24 is a visible value;
-        // AddTimeStopEvent instead wraps at 24, keeping end hours in 0..23.
-        if (_hour24 > 24)
+        // The hour rolls over at 24, as AddTimeStopEvent wraps end hours, keeping both in 0..23.
+        if (_hour24 >= 24)
         {
             _hour24 -= 24;
             _day++;
@@ -102,10 +101,12 @@ public class TimeManager : MonoBehaviour, IEventObserver
         for(int i = _timeStopEvents.Count - 1; i >= 0; --i) {
             TimeStopEvent currentEvent = _timeStopEvents[i];
             bool endEvent = false;
-            // The hour and minute tests do not depend on the day comparison beyond this gate, so
-            // an event ending on a later hour of an earlier day fires only once the clock passes
-            // that hour, and seconds are never compared.
-            if (currentEvent.endingDay <= _day) {
+            // An event ending on an earlier day is due; one ending today once the clock has passed
+            // its minute. Seconds are never compared.
+            if (currentEvent.endingDay < _day) {
+                endEvent = true;
+            }
+            else if (currentEvent.endingDay == _day) {
                 if (currentEvent.endingHour < _hour24) {
                     endEvent = true;
                 }
@@ -165,14 +166,12 @@ public class TimeManager : MonoBehaviour, IEventObserver
 
     public void SetHour(int hour)
     {
-        // The argument is ignored; the hour is always reset to 6.
-        _hour24 = 6;
+        _hour24 = hour;
     }
 
     public void SetMinute(int minute)
     {
-        // The argument is ignored; the minute is always reset to 0.
-        _minute = 0;
+        _minute = minute;
     }
 
     void UpdateTimeUIPanel()

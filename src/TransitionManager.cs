@@ -406,12 +406,12 @@ public class TransitionManager : Singleton<TransitionManager>
                     // The scenario-2 flags are set only when scenario 2 is the current one.
                     if (scenarioManager.GetCurrentScenario() == scenarioManager.GetScenario2()) {
                         Scenario2 scenario2 = scenarioManager.GetScenario2();
-                        // All three flags are set on the same morphine 2.5 mg test.
+                        // Each medicine sets its own flag.
                         if (medicine == GameEvent.scenario2_giveMedicineMorphine_2_5mg)
                             scenario2._gaveMorphine_2_5mg = true;
-                        if (medicine == GameEvent.scenario2_giveMedicineMorphine_2_5mg)
+                        if (medicine == GameEvent.scenario2_giveParacetamol_1g)
                             scenario2._gaveParacetamol = true;
-                        if (medicine == GameEvent.scenario2_giveMedicineMorphine_2_5mg)
+                        if (medicine == GameEvent.scenario2_givePipercallin)
                             scenario2._gavePipercillin = true;
 
                         // Re-evaluated after the flags change so scenario 2 can advance once its

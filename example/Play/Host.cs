@@ -75,6 +75,12 @@ public static class Host
                     SteamVR_Actions.default_InteractUI.SetState(source, false);
                     EngineHost.Frame();
                     break;
+                case "register":
+                    Post(callback => new RegistrationHttpRequest(callback, Word(words, 1), Word(words, 2), Word(words, 3)));
+                    break;
+                case "login":
+                    Post(callback => new AuthentificationHttpRequest(callback, Word(words, 1), Word(words, 2)));
+                    break;
                 case "texts":
                     foreach (string text in Texts())
                     {
@@ -84,7 +90,7 @@ public static class Host
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, grab OBJECT left|right, release OBJECT, touch OBJECT OTHER, press left|right, texts, quit");
+                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, grab OBJECT left|right, release OBJECT, touch OBJECT OTHER, press left|right, register EMAIL NAME PASSWORD, login NAME PASSWORD, texts, quit");
                     break;
             }
         }
@@ -101,6 +107,38 @@ public static class Host
         {
             EngineHost.Frame();
         }
+    }
+
+    // What a login form does: hands the request to NetworkManager, at the server the setting
+    // NURSING_GAME_SERVER names, and lets frames pass at the pace of real time until the request's
+    // callback has printed what it got (the request gives up after 5 s).
+    private static void Post(Func<Action<HttpRequest>, HttpRequest> create)
+    {
+        NetworkManager manager = Singleton<NetworkManager>.Instance;
+        manager._serverUrl = Environment.GetEnvironmentVariable("NURSING_GAME_SERVER") ?? manager._serverUrl;
+        bool replied = false;
+        manager.AddPostRequest(create(request =>
+        {
+            replied = true;
+            string reply = request.IsError() ? "failed: " + request._actualRequest.error : request._actualRequest.downloadHandler.text;
+            Console.WriteLine(request._requestType + " reply: " + reply + "; logged in: " + manager._isLoggedIn);
+        }));
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int frame = 1; !replied && frame <= Mathf.RoundToInt(6f / Time.FrameLength); frame++)
+        {
+            EngineHost.Frame();
+            int ahead = (int)(frame * Time.FrameLength * 1000) - (int)clock.ElapsedMilliseconds;
+            if (!replied && ahead > 0)
+            {
+                System.Threading.Thread.Sleep(ahead);
+            }
+        }
+    }
+
+    // A missing word is an empty field.
+    private static string Word(string[] words, int index)
+    {
+        return index < words.Length ? words[index] : "";
     }
 
     // Every active text, with its object's path: the screen.

@@ -34,6 +34,8 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
+            _playing = oneShot != null;
+            _startTime = Time.time;
         }
 
         public void Stop()
@@ -145,6 +147,8 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         public float startWidth = 1f;
         public float endWidth = 1f;
+        public Color startColor = Color.white;
+        public Color endColor = Color.white;
 
         public int positionCount
         {
@@ -189,6 +193,54 @@ namespace UnityEngine
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        private Vector3 _force;
+        private Vector3 _torque;
+
+        public void AddForce(Vector3 force)
+        {
+            AddForce(force, ForceMode.Force);
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            _force += mode == ForceMode.Acceleration ? force * mass : force;
+        }
+
+        public void AddForceAtPosition(Vector3 force, Vector3 position)
+        {
+            _force += force;
+            _torque += Vector3.Cross(position - transform.position, force);
+        }
+
+        public Vector3 GetPointVelocity(Vector3 worldPoint)
+        {
+            return velocity + Vector3.Cross(angularVelocity, worldPoint - transform.position);
+        }
+
+        // A plain stand-in, not a physics engine: the forces added since the last step change the
+        // velocities (the torque over the mass, the angular one), and the velocities move the body.
+        // No gravity, no drag, no constraints.
+        internal void Step(float dt)
+        {
+            Vector3 force = _force, torque = _torque;
+            _force = _torque = Vector3.zero;
+            if (isKinematic)
+            {
+                return;
+            }
+            velocity += force / mass * dt;
+            angularVelocity += torque / mass * dt;
+            if (velocity != Vector3.zero)
+            {
+                transform.position += velocity * dt;
+            }
+            if (angularVelocity != Vector3.zero)
+            {
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+            }
+        }
     }
 
     // A collider is the box of its object's world scale around its position; there is no collision
@@ -225,6 +277,15 @@ namespace UnityEngine
 
     public static class Physics
     {
+        // Each frame, after FixedUpdate: every body moves by its forces and velocities (Rigidbody.Step).
+        public static void Simulate(float step)
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                body.Step(step);
+            }
+        }
+
         // Nearest collider box hit within maxDistance, on a layer in layerMask.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

@@ -56,6 +56,7 @@ namespace UnityEngine
                 }
             }
             SendAll("FixedUpdate");
+            Physics.Simulate(Time.fixedDeltaTime);
             SendAll("Update");
             foreach (MonoBehaviour b in _behaviours.ToList())
             {

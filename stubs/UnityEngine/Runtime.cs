@@ -89,6 +89,11 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
+        // Drawn in the editor's scene view only: nothing here.
+        public static void DrawLine(Vector3 start, Vector3 end, Color color)
+        {
+        }
+
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + " at " + exception.TargetSite?.DeclaringType?.Name + "." + exception.TargetSite?.Name);
