@@ -9,7 +9,15 @@ public static partial class Scenes
     private static void RegisterRooms()
     {
         SceneManager.RegisterBuilder("room_module2_scenario1", Room2);
+        RegisterRoom4();
+        RegisterRoom5();
     }
+
+    // Scenario 4's scene (ScenesRoom4.cs).
+    static partial void RegisterRoom4();
+
+    // Scenario 5's scene (ScenesRoom5.cs).
+    static partial void RegisterRoom5();
 
     // Scenario 2, Margrethe and her husband Henrik: the oxygen equipment and its tubes.
     private static void Room2()
