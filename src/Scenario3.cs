@@ -314,7 +314,7 @@ public class Scenario3 : Scenario
         }
         else if (Input.GetKeyDown(KeyCode.Alpha3))
         {
-            Singleton<LanguageManager>.Instance.SetLanguage("dk", true);
+            Singleton<LanguageManager>.Instance.SetLanguage("da", true);
         }
         if (Input.GetKeyDown(KeyCode.T))
         {
@@ -558,10 +558,9 @@ public class Scenario3 : Scenario
                         _objectDropzoneSicknessBag.SetActive(false);
                     }
 
-                    // The && binds tighter than ||. So when no vomit has happened yet, the
-                    // valuables timer runs even if the "patient wants valuables" setting is off;
-                    // the setting is checked only after a vomit has finished.
-                    if (!_hadVomitScenario || _finishedVomitScenario && (PlayerPrefs.GetInt(SettingsItem.settings_scenario1_patientWantsValues.ToString()) == 1))
+                    // The valuables incident waits for a vomit incident to be over, and needs the
+                    // "patient wants valuables" setting.
+                    if ((!_hadVomitScenario || _finishedVomitScenario) && (PlayerPrefs.GetInt(SettingsItem.settings_scenario1_patientWantsValues.ToString()) == 1))
                     {
                         if (!_hadValuableScenario)
                         {
@@ -962,6 +961,10 @@ public class Scenario3 : Scenario
             Transform anchor = (Transform)GameObject.Find("AnchorDialogueNurse").GetComponent("Transform");
             _scenarioManager.StartDialogue("smith_11", anchor);
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Started talking with Anna");
+        }
+        else if (startedEvent == GameEvent.useGlucosePen)
+        {
+            _hasGlucoseStitch = true;
         }
         else if (startedEvent == GameEvent.triedAssessmentButFailed)
         {

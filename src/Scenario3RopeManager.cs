@@ -91,7 +91,7 @@ public class Scenario3RopeManager : MonoBehaviour
         }
         GameObject ropeCatheterObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
         _ropeCatheter = ropeCatheterObj.GetComponent<RopeBetweenTwoPoints>();
-        _ropeCatheter.Initialize(_objectAnchorCatheterBed.transform, _objectAnchorCatheterPatient.transform, 0.05f, _materialInfusion, 1.3f, 0.01f);
+        _ropeCatheter.Initialize(_objectAnchorCatheterBed.transform, _objectAnchorCatheterPatient.transform, 0.05f, _materialCatheter, 1.3f, 0.01f);
     }
 
     public void GenerateInfusion()

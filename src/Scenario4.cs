@@ -255,7 +255,7 @@ public class Scenario4 : Scenario
                 _bloodGlucose = "12.3 mmol/L";
                 _oxygenSaturation = "91%";
                 _ews = "7";
-                _currentPatientDialogue = DatabaseDialogues.stroke_patient_state_1.ToString();
+                _currentPatientDialogue = DatabaseDialogues.stroke_patient_state_0.ToString();
                 _timerState3Enabled = true;
                 /* Note: To save memory, check not repetitive on Update() */
                 if(GameStateVariableManager.Instance.GetGameStateVariable(GameStateVariable.scenario4_didOralHygiene) == false)
@@ -274,7 +274,7 @@ public class Scenario4 : Scenario
                 _bloodGlucose = "12.3 mmol/L";
                 _oxygenSaturation = "91%";
                 _ews = "7";
-                _currentPatientDialogue = DatabaseDialogues.stroke_patient_state_2.ToString();
+                _currentPatientDialogue = DatabaseDialogues.stroke_patient_state_0.ToString();
                 _timerState3Enabled = true;
                 break;
             

@@ -173,7 +173,7 @@ public class TransitionManager : Singleton<TransitionManager>
 
                     if (scenarioManager != null)
                     {
-                        Scenario3 scenario = scenarioManager.GetScenario3();
+                        dynamic scenario = scenarioManager.GetCurrentScenario();
                         scenario.GetObjectBorrowColleague().SetActive(false);
 
                         GameObject doorCloseAudioSource = GameObject.Instantiate((GameObject)Resources.Load("Sounds/DoorClose"));
@@ -199,7 +199,7 @@ public class TransitionManager : Singleton<TransitionManager>
                     ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
 
                     if (scenarioManager != null) {
-                        Scenario3 scenario = scenarioManager.GetScenario3();
+                        dynamic scenario = scenarioManager.GetCurrentScenario();
 
                         scenario.TeleportNurseToPatient();
                         scenarioManager.StartDialogue(
@@ -217,7 +217,7 @@ public class TransitionManager : Singleton<TransitionManager>
 
                     if (scenarioManager != null)
                     {
-                        Scenario3 scenario = scenarioManager.GetScenario3();
+                        dynamic scenario = scenarioManager.GetCurrentScenario();
                         scenario.TeleportNurseToStation();
                     }
 
@@ -229,7 +229,7 @@ public class TransitionManager : Singleton<TransitionManager>
                     // the scenario work, so it is in the queue even if that work stops partway.
                     AddProcess(TransitionAction.fadeOut, 2.0f, TransitionType.unset);
                     ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
-                    Scenario3 scenario = scenarioManager.GetScenario3();
+                    dynamic scenario = scenarioManager.GetCurrentScenario();
 
                     // Marks that the vomit happened in the game state before any dialogue or
                     // animation is started.
@@ -279,7 +279,7 @@ public class TransitionManager : Singleton<TransitionManager>
                 else if (this.processes[0].GetDoneAction() == TransitionType.scenario3_vomitComplaint) {
                     AddProcess(TransitionAction.fadeOut, 2.0f, TransitionType.unset);
                     ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
-                    Scenario3 scenario = scenarioManager.GetScenario3();
+                    dynamic scenario = scenarioManager.GetCurrentScenario();
 
                     if (scenarioManager != null) {
                         scenarioManager.StartDialogue(
@@ -294,7 +294,7 @@ public class TransitionManager : Singleton<TransitionManager>
                 {
                     AddProcess(TransitionAction.fadeOut, 2.0f, TransitionType.unset);
                     ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
-                    Scenario3 scenario = scenarioManager.GetScenario3();
+                    dynamic scenario = scenarioManager.GetCurrentScenario();
 
                     if (scenarioManager != null)
                     {

@@ -9,6 +9,7 @@ public static partial class Scenes
     private static void RegisterRooms()
     {
         SceneManager.RegisterBuilder("room_module2_scenario1", Room2);
+        SceneManager.RegisterBuilder("room_module1_scenario1", Room3);
         RegisterRoom4();
         RegisterRoom5();
     }
@@ -35,6 +36,43 @@ public static partial class Scenes
             GameEvent.scenario2_setUpHeatedHumidifierwithAirOxyblender_2l_min);
         foreach (string hidden in new[] { "_objectDoctor", "_objectRespiratoryPhysiotherapist", "_objectDoctorNursingRoom", "_objectOxygenHumidifer", "_objectCatheter",
             "_objectNIVEquipment", "_objectCPAPEquipment", "_objectAluminiumCup", "_objectAluminiumCupContent", "_objectRelativeCallCoordinator" })
+        {
+            GameObject go = Child(hidden.TrimStart('_'), scenario.transform);
+            Set(scenario, hidden, go);
+            go.SetActive(false);
+        }
+    }
+
+    // Scenario 3, Mr Smith after his operation: his tubes, the bed remote, the safe, the nurse Anna
+    // and the colleague who borrows the glucometer.
+    private static void Room3()
+    {
+        Scenario3 scenario = Ward<Scenario3>("Scenario3");
+        scenario._ropeManager = Child("Scenario3RopeManager", null).AddComponent<Scenario3RopeManager>();
+        foreach (string tube in new[] { "Catheter", "Infusion", "Drainage", "BedsideAlarm", "BedRemote" })
+        {
+            Set(scenario._ropeManager, "_material" + tube, new Material(Shader.Find("Standard")) { name = tube });
+        }
+        scenario._bedRemote = Child("BedRemote", null).AddComponent<BedRemote>();
+        scenario._bedRemote._soundBeep = Sound("SoundBeep", false);
+        scenario._anchorPatient = GameObject.Find("AnchorDialoguePatient").transform;
+        scenario._anchorNurse = GameObject.Find("AnchorDialogueNurse").transform;
+        scenario._nurseObject = Place("NurseAnna", new Vector3(10f, 0f, 1f));
+        scenario._locationNurseNurseRoom = Place("LocationNurseStation", new Vector3(10f, 0f, 1f)).transform;
+        scenario._locationNursePatientRoom = Place("LocationNursePatient", new Vector3(1f, 0f, 1f)).transform;
+        scenario._pulseSystemSchmidt = GameObject.Find("PulseSystem").GetComponent<PulseSystem>();
+        MeasuringDevices();
+        scenario._glucoseMeasurementObject = GameObject.Find("Glucometer");
+        Device<WelnoroThrowable>("GlucosePen", PatientItemType.glucosePen, new Vector3(9f, 1f, 2f));
+        Dropzone("DropzoneFingertip", PatientItemType.glucosePen, new Vector3(0.3f, 1f, 0.1f), GameEvent.useGlucosePen);
+        Device<WelnoroThrowable>("SicknessBag", PatientItemType.scenario2IllnessBag, new Vector3(9f, 1f, 2.5f));
+        scenario._objectDropzoneSicknessBag = Dropzone("DropzoneSicknessBag", PatientItemType.scenario2IllnessBag, new Vector3(0f, 1f, 0.2f),
+            GameEvent.scenario3_gavePatientSicknessBag).gameObject;
+        scenario._patientPhoneObject = Device<WelnoroThrowable>("PatientPhone", PatientItemType.scenario2Valuable, new Vector3(3f, 1f, 2f)).gameObject;
+        scenario._patientPhoneObject.SetActive(false);
+        scenario._objectDropzoneValuable = Dropzone("DropzoneValuable", PatientItemType.scenario2Valuable, new Vector3(0f, 1f, -0.2f),
+            GameEvent.scenario3_gavePatientValuable).gameObject;
+        foreach (string hidden in new[] { "_objectBorrowColleague", "_interfaceObjectHandleVomit", "_vomitInterface" })
         {
             GameObject go = Child(hidden.TrimStart('_'), scenario.transform);
             Set(scenario, hidden, go);
