@@ -125,13 +125,14 @@ public class PhoneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Calls are deduplicated by key; a repeat is ignored and causes no rebuild.
+    /// Calls are deduplicated by key; a repeat is ignored and causes no rebuild. Calls with the
+    /// empty key (nobody answers) are all kept.
     /// </summary>
     public void AddPhoneCall(PhoneCall call)
     {
         foreach (var existingCall in _availablePhoneCalls)
         {
-            if(call.GetKey() == existingCall.GetKey())
+            if(call.GetKey() != "" && call.GetKey() == existingCall.GetKey())
             {
                 return;
             }

@@ -475,7 +475,7 @@ public class Scenario5 : Scenario
 
                         if (!_scenarioManager.IsInDialogue())
                         {
-                            _timerNoAction += Time.deltaTime;
+                            _timerNoAction2 += Time.deltaTime;
 
                         }
 
@@ -511,6 +511,7 @@ public class Scenario5 : Scenario
                                 // causes nothing more.
                                 if (_complainLevel == 1 && !_patientDidFall)
                                 {
+                                    _beforeFallState = _lastScenarioState;
                                     MakePatientFallTransition();
                                     _complainLevel += 1;
                                 }

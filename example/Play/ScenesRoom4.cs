@@ -9,19 +9,6 @@ public static partial class Scenes
     static partial void RegisterRoom4()
     {
         SceneManager.RegisterBuilder("room_module3_scenario1", Room4);
-        // The dropzones start empty, as in the inspector: the placeholder rule gives their held
-        // item the scene's first device, which then cannot enter its own zone.
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "room_module3_scenario1")
-            {
-                foreach (ThrowableDropzone dropzone in Object.FindObjectsOfType<ThrowableDropzone>())
-                {
-                    dropzone._currentHeldItem = null;
-                    dropzone._currentHeldItemRigidbody = null;
-                }
-            }
-        };
     }
 
     // The scenario's dialogue options, each with the game event its button raises.

@@ -103,14 +103,14 @@ namespace UnityEngine
             return FindObjectsOfType(type).FirstOrDefault();
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
-            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+            return FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
         {
-            return EngineHost.SceneObjects().Where(go => go.activeInHierarchy)
+            return EngineHost.SceneObjects().Where(go => includeInactive || go.activeInHierarchy)
                 .SelectMany(go => go._components.Cast<Object>().Prepend(go))
                 .Where(o => type.IsInstanceOfType(o)).ToArray();
         }
