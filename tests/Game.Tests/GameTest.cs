@@ -49,4 +49,54 @@ public abstract class GameTest : IDisposable
     {
         return GameObject.Find(name).GetComponent<T>();
     }
+
+    // Every active text under that path, joined: a message shown in pieces, or a list.
+    protected static string Screen(string path)
+    {
+        return string.Join(" ", Host.Texts().Where(t => t.StartsWith(path)).Select(t => t.Substring(t.IndexOf(": ") + 2)));
+    }
+
+    // The dialogue's message on the screen.
+    protected static string Message()
+    {
+        return Screen("DialogueViewController/DialogueCanvas/NpcMessage/Messages/");
+    }
+
+    protected static int State
+    {
+        get { return Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state); }
+    }
+
+    // What a scene's button does: raises the event through the patient window.
+    protected static void Event(string gameEvent)
+    {
+        Run("click PatientInteractionWindowManager CallEvent " + gameEvent);
+    }
+
+    protected static void Answer()
+    {
+        Run("click AnswerElement(Clone) ClickAnswer");
+    }
+
+    // Lets up to twenty seconds pass until the condition holds.
+    protected static void WaitUntil(Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++)
+        {
+            Run("wait 0.1");
+        }
+    }
+
+    protected static void AssertDialogue(string id)
+    {
+        string expected = "Placeholder for the dialogue " + id + ".";
+        WaitUntil(() => Message() == expected);
+        Assert.Equal(expected, Message());
+    }
+
+    protected static void AssertState(int state)
+    {
+        WaitUntil(() => State == state);
+        Assert.Equal(state, State);
+    }
 }

@@ -6,30 +6,14 @@ using Xunit;
 public class Room1Tests : GameTest
 {
     private const string Canvas = "DialogueViewController/DialogueCanvas/";
-    private const string Answer = Canvas + "Answers/AnswerElement(Clone)/_text";
+    private const string AnswerText = Canvas + "Answers/AnswerElement(Clone)/_text";
 
     public Room1Tests()
     {
         Run("click StartViewController StartScenario 1", "wait 0.1");
     }
 
-    private static int State
-    {
-        get { return Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state); }
-    }
-
     private static ScenarioManager Manager { get { return Find<ScenarioManager>("ScenarioManager"); } }
-
-    // Every active text under that path, joined: a message shown in pieces, or a list.
-    private static string Screen(string path)
-    {
-        return string.Join(" ", Host.Texts().Where(t => t.StartsWith(path)).Select(t => t.Substring(t.IndexOf(": ") + 2)));
-    }
-
-    private static void Event(string gameEvent)
-    {
-        Run("click PatientInteractionWindowManager CallEvent " + gameEvent);
-    }
 
     [Fact]
     public void TalkingToThePatientShowsHisDialogueUntilItsAnswerEndsIt()
@@ -39,7 +23,7 @@ public class Room1Tests : GameTest
         Event("patientInterface_talk");
         Assert.Equal("Herr Jones", Text(Canvas + "NpcName/Name"));
         Assert.Equal("Platzhalter für den Dialog jones_patient_01.", Screen(Canvas + "NpcMessage/Messages/"));
-        Assert.Equal("Gespräch beenden", Screen(Answer));
+        Assert.Equal("Gespräch beenden", Screen(AnswerText));
         Assert.True(Singleton<GameManager>.Instance.IsInDialogue());
 
         Run("click AnswerElement(Clone) ClickAnswer");
@@ -60,18 +44,18 @@ public class Room1Tests : GameTest
         Transform anchor = GameObject.Find("AnchorDialoguePatient").transform;
         Manager.StartDialogue("test_conversation", anchor);
         Assert.Equal("Hello", Screen(Canvas + "NpcMessage/Messages/"));
-        Assert.Equal("Next", Screen(Answer));
+        Assert.Equal("Next", Screen(AnswerText));
 
         Run("click AnswerElement(Clone) ClickAnswer");
         Assert.Equal("Counted", Screen(Canvas + "NpcMessage/Messages/"));
         Assert.Equal(2, Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.asdf));
-        Assert.Equal("Music Leave", Screen(Answer));
+        Assert.Equal("Music Leave", Screen(AnswerText));
 
         Run("click AnswerElement(Clone)[1] ClickAnswer");
         Assert.True(GameObject.Find("SoundMusic").GetComponent<AudioSource>().isPlaying);
         Assert.True(Singleton<GameStateVariableManager>.Instance.GetGameStateVariable(GameStateVariable.scenario4_didGiveWater));
         Assert.Equal("Done", Screen(Canvas + "NpcMessage/Messages/"));
-        Assert.Equal("End", Screen(Answer));
+        Assert.Equal("End", Screen(AnswerText));
         Run("click AnswerElement(Clone) ClickAnswer");
         Assert.False(Manager.IsInDialogue());
 

@@ -10,49 +10,7 @@ public class Room2Tests : GameTest
         Run("click StartViewController StartScenario 2", "wait 0.1");
     }
 
-    private static int State
-    {
-        get { return Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state); }
-    }
-
     private static Scenario2 Scenario { get { return Find<Scenario2>("Scenario2"); } }
-
-    private static void Event(string gameEvent)
-    {
-        Run("click PatientInteractionWindowManager CallEvent " + gameEvent);
-    }
-
-    private static void Answer()
-    {
-        Run("click AnswerElement(Clone) ClickAnswer");
-    }
-
-    // Lets up to twenty seconds pass until the condition holds.
-    private static void WaitUntil(System.Func<bool> condition)
-    {
-        for (int i = 0; i < 200 && !condition(); i++)
-        {
-            Run("wait 0.1");
-        }
-    }
-
-    private static void AssertDialogue(string id)
-    {
-        string expected = "Placeholder for the dialogue " + id + ".";
-        WaitUntil(() => Message() == expected);
-        Assert.Equal(expected, Message());
-    }
-
-    private static void AssertState(int state)
-    {
-        WaitUntil(() => State == state);
-        Assert.Equal(state, State);
-    }
-
-    private static string Message()
-    {
-        return string.Join(" ", Host.Texts().Where(t => t.Contains("/Messages/")).Select(t => t.Substring(t.IndexOf(": ") + 2)));
-    }
 
     private static void Call(int item)
     {

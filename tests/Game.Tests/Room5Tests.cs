@@ -10,54 +10,11 @@ public class Room5Tests : GameTest
         Run("click StartViewController StartScenario 5", "wait 0.1");
     }
 
-    private static int State
-    {
-        get { return Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state); }
-    }
-
     private static Scenario5 Scenario { get { return Find<Scenario5>("Scenario5"); } }
-
-    private static void Event(string gameEvent)
-    {
-        Run("click PatientInteractionWindowManager CallEvent " + gameEvent);
-    }
-
-    private static void Answer()
-    {
-        Run("click AnswerElement(Clone) ClickAnswer");
-    }
 
     private static void ComplaintsOff()
     {
         PlayerPrefs.SetInt(SettingsItem.settings_scenario1_patientComplains.ToString(), 0);
-    }
-
-    // Lets up to twenty seconds pass until the condition holds.
-    private static void WaitUntil(System.Func<bool> condition)
-    {
-        for (int i = 0; i < 200 && !condition(); i++)
-        {
-            Run("wait 0.1");
-        }
-    }
-
-    private static void AssertDialogue(string id)
-    {
-        string expected = "Placeholder for the dialogue " + id + ".";
-        WaitUntil(() => Screen("DialogueViewController/DialogueCanvas/NpcMessage/Messages/") == expected);
-        Assert.Equal(expected, Screen("DialogueViewController/DialogueCanvas/NpcMessage/Messages/"));
-    }
-
-    private static void AssertState(int state)
-    {
-        WaitUntil(() => State == state);
-        Assert.Equal(state, State);
-    }
-
-    // Every active text under that path, joined.
-    private static string Screen(string path)
-    {
-        return string.Join(" ", Host.Texts().Where(t => t.StartsWith(path)).Select(t => t.Substring(t.IndexOf(": ") + 2)));
     }
 
     private static void AssertAt(string place, GameObject go)
