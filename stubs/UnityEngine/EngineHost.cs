@@ -23,9 +23,13 @@ namespace UnityEngine
         // Destroys everything, kept objects too, and points the data folder at dataPath (null: the setting).
         public static void Reset(string dataPath)
         {
-            foreach (GameObject go in _objects.ToList())
+            // An OnDestroy may reach a singleton and so make a new object: those go too.
+            for (int pass = 0; pass < 10 && _objects.Count > 0; pass++)
             {
-                DestroyNow(go);
+                foreach (GameObject go in _objects.ToList())
+                {
+                    DestroyNow(go);
+                }
             }
             _objects.Clear();
             _behaviours.Clear();
