@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,12 +29,6 @@ public class ManagersTests : GameTest
     private static void Key(string key)
     {
         Run("key " + key, "wait 0.02");
-    }
-
-    // A serialized field as the inspector sets it.
-    private static void Set(object component, string field, object value)
-    {
-        component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(component, value);
     }
 
     [Fact]
@@ -102,7 +95,7 @@ public class ManagersTests : GameTest
         AudioTrack track = go.AddComponent<AudioTrack>();
         track._source = go.AddComponent<AudioSource>();
         track._source.clip = new AudioClip { name = name, length = 10f };
-        Set(track, "_name", name);
+        Scenes.Set(track, "_name", name);
         return track;
     }
 
