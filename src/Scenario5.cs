@@ -1012,6 +1012,12 @@ public class Scenario5 : Scenario
         {
             Singleton<TransitionManager>.Instance.AddProcess(TransitionAction.fadeIn, 0f, TransitionType.washHands);
         }
+        else if (startedEvent == GameEvent.useGlucosePen)
+        {
+            _scenarioManager.DisplayInformation("You can now use the Glucometer");
+            _hasGlucoseStitch = true;
+            Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Used Glucose Pen");
+        }
         else if (startedEvent == GameEvent.patientInteraction_glucoseMeter)
         {
 

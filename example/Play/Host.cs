@@ -11,13 +11,16 @@ using Valve.VR.InteractionSystem;
 
 // The host's part of Unity: it registers the scenes, loads "title" and runs the commands a person
 // would give in the headset, one frame or more each.
-public static class Host
+public static partial class Host
 {
+    private static bool _sceneLoaded;
+
     // dataPath: the data folder, or null for the setting.
     public static void Start(string dataPath)
     {
         EngineHost.Reset(dataPath);
         Scenes.Register();
+        SceneManager.sceneLoaded += (scene, mode) => _sceneLoaded = true;
         SceneManager.LoadScene("title");
         // The scene loads at the end of the first frame and starts in the second.
         EngineHost.Frame();
@@ -38,22 +41,22 @@ public static class Host
             {
                 case "key":
                     Input.Press(Enum.Parse<KeyCode>(words[1], true));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "wait":
                     Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "click":
                     Click(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "select":
                     Find(words[1]).GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "grab":
                     Hand.GetHand(words[2] == "left" ? SteamVR_Input_Sources.LeftHand : SteamVR_Input_Sources.RightHand).AttachObject(Find(words[1]));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "release":
                     Hand hand = Hand.HoldingHand(Find(words[1]));
@@ -62,18 +65,18 @@ public static class Host
                         throw new ArgumentException(words[1] + " is not held");
                     }
                     hand.DetachObject(Find(words[1]));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "touch":
                     Touch(Find(words[1]), Find(words[2]));
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "press":
                     SteamVR_Input_Sources source = words[1] == "left" ? SteamVR_Input_Sources.LeftHand : SteamVR_Input_Sources.RightHand;
                     SteamVR_Actions.default_InteractUI.SetState(source, true);
-                    EngineHost.Frame();
+                    Frame();
                     SteamVR_Actions.default_InteractUI.SetState(source, false);
-                    EngineHost.Frame();
+                    Frame();
                     break;
                 case "register":
                     Post(callback => new RegistrationHttpRequest(callback, Word(words, 1), Word(words, 2), Word(words, 3)));
@@ -87,10 +90,31 @@ public static class Host
                         Console.WriteLine(text);
                     }
                     break;
+                case "toggle":
+                    Toggle toggle = Find(words[1]).GetComponent<Toggle>();
+                    toggle.isOn = !toggle.isOn;
+                    Frame();
+                    break;
+                case "sounds":
+                    foreach (string sound in Sounds())
+                    {
+                        Console.WriteLine(sound);
+                    }
+                    break;
+                case "scene":
+                    OpenScene(words[1]);
+                    break;
+                case "collide":
+                    Collide(Find(words[1]), Find(words[2]));
+                    Frame();
+                    break;
+                case "show":
+                    Show(Find(words[1]));
+                    break;
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, grab OBJECT left|right, release OBJECT, touch OBJECT OTHER, press left|right, register EMAIL NAME PASSWORD, login NAME PASSWORD, texts, quit");
+                    Console.WriteLine("Commands: key K, wait S, click OBJECT METHOD [ARG], select OBJECT INDEX, grab OBJECT left|right, release OBJECT, touch OBJECT OTHER, press left|right, toggle OBJECT, register EMAIL NAME PASSWORD, login NAME PASSWORD, texts, sounds, scene NAME, collide OBJECT OTHER, show OBJECT, quit");
                     break;
             }
         }
@@ -101,11 +125,23 @@ public static class Host
         return true;
     }
 
+    // One frame; when a scene loaded at its end, also the frames in which it starts, as in Unity
+    // nothing reaches a scene before its objects' Awake and Start.
+    private static void Frame()
+    {
+        do
+        {
+            _sceneLoaded = false;
+            EngineHost.Frame();
+        }
+        while (_sceneLoaded);
+    }
+
     public static void Wait(float seconds)
     {
         for (int i = 0; i < Mathf.RoundToInt(seconds / Time.FrameLength); i++)
         {
-            EngineHost.Frame();
+            Frame();
         }
     }
 
@@ -126,7 +162,7 @@ public static class Host
         System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
         for (int frame = 1; !replied && frame <= Mathf.RoundToInt(6f / Time.FrameLength); frame++)
         {
-            EngineHost.Frame();
+            Frame();
             int ahead = (int)(frame * Time.FrameLength * 1000) - (int)clock.ElapsedMilliseconds;
             if (!replied && ahead > 0)
             {
@@ -148,6 +184,12 @@ public static class Host
             .Select(c => c is TMP_Text pro ? (c, pro.text) : c is Text text ? (c, text.text) : (null, null))
             .Where(t => t.Item1 != null && ((Behaviour)t.Item1).enabled)
             .Select(t => Path(t.Item1.transform) + ": " + t.Item2?.Replace("\n", "\\n")).ToArray();
+    }
+
+    // Every playing sound, with its object's path and its clip's name: what is heard.
+    public static string[] Sounds()
+    {
+        return UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => Path(s.transform) + ": " + s.clip.name).ToArray();
     }
 
     private static string Path(Transform t)

@@ -70,6 +70,17 @@ public static partial class Scenes
         scenario._objectTablet = GameObject.Find("Tablet");
         scenario._patientAudios = new List<AudioSource> { GameObject.Find("SoundBreath").GetComponent<AudioSource>() };
 
+        // Mr Smith in his bed: his skin, his animator, and his breathing, which turns to a cough
+        // while his animation is one.
+        GameObject smith = Place("Smith", new Vector3(0f, 0.5f, 0.5f));
+        Skin(smith, 3);
+        StrokePatientAudio audio = smith.AddComponent<StrokePatientAudio>();
+        audio._animator = smith.AddComponent<Animator>();
+        Set(scenario, "_animatorPatient", audio._animator);
+        audio._audioSource = scenario._patientAudios[0];
+        audio._clipBreathing = audio._audioSource.clip;
+        audio._clipCoughing = new AudioClip { name = "SoundCough" };
+
         // The bed: the blanket, the pillow of the lying patient and the one of the upright patient.
         scenario._blanketObject = Child("Blanket", null);
         scenario._blanketObjectCollider = Child("BlanketCollider", null);
@@ -100,6 +111,13 @@ public static partial class Scenes
         scenario._objectOxygenMask = scenario._throwableOxygenMask.gameObject;
         scenario._dropzoneOxygenMask = Dropzone("DropzoneMask", PatientItemType.oxygenMask, new Vector3(0f, 1.2f, 0.5f));
         scenario._dropzoneOxygenMask._eventsOnEnter.Add(GameEvent.oxygenMaskDialogue);
+        // The thermometer at the ear also starts its dialogue, whose answer measures; the
+        // glucometer measures after the glucose pen.
+        ThrowableDropzone ear = EarThermometer();
+        ear._eventsOnDrop.Clear();
+        ear._eventsOnEnter.Add(GameEvent.thermometerDialogue);
+        GlucoseMeter();
+        GlucosePen(GameEvent.useGlucosePen);
 
         // At the station: to the patient room and to the nurse, shown after the introduction.
         GameObject station = Child("StationButtons", null);
@@ -121,6 +139,21 @@ public static partial class Scenes
         Phone phone = GameObject.Find("Phone").GetComponent<Phone>();
         phone._actionCanvas = Room4Labelled("PhoneCanvas", phone.transform, "click Phone OpenPhone");
         scenario._objectCanvasPhone = phone._actionCanvas;
+
+        // Whole keys for the numbered dialogues, except Finn's newstroke_dialogue_2 and _3, which
+        // start the keys _20 to _33 too; the doctors are heard only on the phone.
+        Highlight("MrSmith", "stroke_patient_", "newstroke_dialogue_20", "newstroke_dialogue_21", "newstroke_dialogue_26", "newstroke_dialogue_28",
+            "newstroke_dialogue_29");
+        Highlight("NurseFinn", "stroke_nurse_", "newstroke_dialogue_4", "newstroke_dialogue_5", "newstroke_dialogue_6", "newstroke_dialogue_7",
+            "newstroke_dialogue_16", "newstroke_dialogue_17", "newstroke_dialogue_18", "newstroke_dialogue_19", "newstroke_dialogue_22",
+            "newstroke_dialogue_23", "newstroke_dialogue_30", "newstroke_dialogue_31", "newstroke_dialogue_32");
+        Highlight("Phone", "newstroke_dialogue_8", "newstroke_dialogue_9", "newstroke_dialogue_10", "newstroke_dialogue_11", "newstroke_dialogue_12",
+            "newstroke_dialogue_13", "newstroke_dialogue_14", "newstroke_dialogue_15", "newstroke_dialogue_27", "newstroke_dialogue_33");
+        Highlight("BloodPressureCuff", "newstroke_bloodPressure");
+        Highlight("PulseOximeter", "newstroke_oximeter");
+        Highlight("OxygenMask", "newstroke_oxygenMask");
+        Highlight("Thermometer", "newstroke_thermometer");
+        Highlight("GlassWater", "newstroke_water");
     }
 
     // An object with a text child that names what it does.

@@ -23,6 +23,7 @@ public static partial class Scenes
         // Mr Schmidt, his bed and the places he is moved to.
         scenario._schmidtObject = Place("Schmidt", new Vector3(0f, 0.5f, 0.5f));
         scenario._schmidtAnimator = scenario._schmidtObject.AddComponent<Animator>();
+        Skin(scenario._schmidtObject, 1);
         Set(scenario, "_animatorPatient", scenario._schmidtAnimator);
         scenario._bedAnimator = Place("Bed", new Vector3(0f, 0f, 0.5f)).AddComponent<Animator>();
         scenario._objectSchmidtTransformNormalInBed = Place("PoseInBed", new Vector3(0f, 0.5f, 0.5f)).transform;
@@ -81,6 +82,11 @@ public static partial class Scenes
         scenario._objectFoodThrowable = Device<WelnoroThrowable>("Food", PatientItemType.food, new Vector3(9f, 1f, 2f)).gameObject;
         Dropzone("DropzoneFood", PatientItemType.food, new Vector3(0.5f, 1f, 0.8f), GameEvent.scenario5_gaveFood);
 
+        // The measuring devices, the glucometer that a colleague may borrow, and the glucose pen.
+        MeasuringDevices();
+        scenario._glucoseMeasurementObject = GameObject.Find("Glucometer");
+        GlucosePen(GameEvent.useGlucosePen);
+
         // What the scenario shows later: the daughter, the aids and food to carry, the canvases
         // and buttons, the colleague.
         foreach (GameObject later in new[] { scenario._daughterObjectStandingInWay, scenario._daughterObjectStanding, scenario._objectWalkingAssistanceThrowable,
@@ -98,5 +104,16 @@ public static partial class Scenes
             Set(scenario, hidden, go);
             go.SetActive(false);
         }
+
+        // Whole keys, except Mr Schmidt's schmidt2_1, schmidt2_6 and schmidt2_18, which start
+        // other people's keys too; the doctor, the laboratory and ward 5A are heard only on the phone.
+        Highlight("MrSchmidt", "schmidt2_8", "schmidt2_9", "schmidt2_13", "schmidt2_14", "schmidt2_17", "schmidt2_23", "schmidt2_24", "schmidt2_25",
+            "schmidt2_26", "schmidt2_30", "schmidt2_31", "schmidt2_32", "schmidt2_34", "schmidt2_38", "schmidt2_39", "schmidt2_43", "schmidt2_44",
+            "schmidt2_45", "schmidt2_46", "schmidt2_47", "schmidt2_48", "schmidt2_55", "schmidt2_57", "schmidt2_58", "smith_04");
+        Highlight("Anna", "schmidt2_0", "schmidt2_10", "schmidt2_15", "schmidt2_19", "schmidt2_20", "schmidt2_27", "schmidt2_28", "schmidt2_42",
+            "schmidt2_49", "schmidt2_54b", "schmidt2_56", "schmidt2_59");
+        Highlight("Daughter", "schmidt2_18b", "schmidt2_33", "schmidt2_53", "schmidt2_61", "schmidt2_62", "schmidt2_63");
+        Highlight("Colleague", "schmidt2_60");
+        Highlight("Phone", "schmidt2_11", "schmidt2_12", "schmidt2_16", "schmidt2_21", "schmidt2_29", "schmidt2_40", "schmidt2_41", "schmidt2_50");
     }
 }

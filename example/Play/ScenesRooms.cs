@@ -24,6 +24,7 @@ public static partial class Scenes
     private static void Room2()
     {
         Scenario2 scenario = Ward<Scenario2>("Scenario2");
+        Skin(Place("Margrethe", new Vector3(0f, 0.5f, 0.5f)), 2);
         scenario._ropeManager = Child("Scenario2RopeManager", null).AddComponent<Scenario2RopeManager>();
         Child("MaskManager", null).AddComponent<MaskManager>();
         OxygenHumidifier humidifier = Device<OxygenHumidifier>("OxygenHumidifier", PatientItemType.oxygenHumidifier, new Vector3(9f, 1f, 2f));
@@ -41,6 +42,18 @@ public static partial class Scenes
             Set(scenario, hidden, go);
             go.SetActive(false);
         }
+        // The measuring devices; the glucose pen's fingertip raises both events the scenario
+        // takes for the pen.
+        MeasuringDevices();
+        GlucosePen(GameEvent.useGlucosePen, GameEvent.insulinPenUsed);
+
+        // Whole keys, except margrethe_1 (the coordinator's first call), which starts the keys
+        // margrethe_10 to margrethe_19 too; the phone is for the voices heard only on it.
+        Highlight("Margrethe", "margrethe_03", "margrethe_05", "margrethe_07", "margrethe_09", "margrethe_15", "margrethe_16", "margrethe_17");
+        Highlight("Henrik", "margrethe_04", "scenario2_relative1");
+        Highlight("Doctor", "margrethe_02", "margrethe_06", "margrethe_12", "margrethe_13", "margrethe_14", "margrethe_18", "margrethe_19", "margrethe_20_21");
+        Highlight("Coordinator", "margrethe_10");
+        Highlight("Phone", "margrethe_08", "margrethe_11");
     }
 
     // Scenario 3, Mr Smith after his operation: his tubes, the bed remote, the safe, the nurse Anna
@@ -48,6 +61,7 @@ public static partial class Scenes
     private static void Room3()
     {
         Scenario3 scenario = Ward<Scenario3>("Scenario3");
+        Skin(Place("Schmidt", new Vector3(0f, 0.5f, 0.5f)), 1);
         scenario._ropeManager = Child("Scenario3RopeManager", null).AddComponent<Scenario3RopeManager>();
         foreach (string tube in new[] { "Catheter", "Infusion", "Drainage", "BedsideAlarm", "BedRemote" })
         {
@@ -63,8 +77,7 @@ public static partial class Scenes
         scenario._pulseSystemSchmidt = GameObject.Find("PulseSystem").GetComponent<PulseSystem>();
         MeasuringDevices();
         scenario._glucoseMeasurementObject = GameObject.Find("Glucometer");
-        Device<WelnoroThrowable>("GlucosePen", PatientItemType.glucosePen, new Vector3(9f, 1f, 2f));
-        Dropzone("DropzoneFingertip", PatientItemType.glucosePen, new Vector3(0.3f, 1f, 0.1f), GameEvent.useGlucosePen);
+        GlucosePen(GameEvent.useGlucosePen);
         Device<WelnoroThrowable>("SicknessBag", PatientItemType.scenario2IllnessBag, new Vector3(9f, 1f, 2.5f));
         scenario._objectDropzoneSicknessBag = Dropzone("DropzoneSicknessBag", PatientItemType.scenario2IllnessBag, new Vector3(0f, 1f, 0.2f),
             GameEvent.scenario3_gavePatientSicknessBag).gameObject;
@@ -78,5 +91,13 @@ public static partial class Scenes
             Set(scenario, hidden, go);
             go.SetActive(false);
         }
+
+        // Whole keys, except Anna's smith_11 and smith_12, which start smith_11_phone and smith_12b
+        // too; the phone is for the voices heard only on it.
+        Highlight("MrSmith", "smith_02", "smith_03", "smith_04", "smith_05", "smith_06", "smith_07", "smith_08", "smith_09", "smith_10", "smith_12b",
+            "smith_14", "smith_15", "smith_18", "smith_19", "smith_21", "smith_22", "smith_24", "smith_26", "smith_27", "smith_28");
+        Highlight("Anna", "smith_01", "smith_13", "smith_29");
+        Highlight("Colleague", "smith_20");
+        Highlight("Phone", "smith_11_phone", "smith_25");
     }
 }

@@ -20,6 +20,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
+        // As in Unity: on by default; the source plays when its object becomes active.
+        public bool playOnAwake = true;
 
         public bool isPlaying
         {

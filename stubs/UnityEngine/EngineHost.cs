@@ -202,6 +202,18 @@ namespace UnityEngine
                     Activate(b);
                 }
             }
+            else if (component is AudioSource source && source.gameObject.activeInHierarchy)
+            {
+                PlayOnAwake(source);
+            }
+        }
+
+        private static void PlayOnAwake(AudioSource source)
+        {
+            if (source.playOnAwake && source.enabled)
+            {
+                source.Play();
+            }
         }
 
         private static void Activate(MonoBehaviour b)
@@ -221,7 +233,13 @@ namespace UnityEngine
         {
             var before = root.transform.SelfAndDescendants().SelectMany(t => t.gameObject._components.OfType<MonoBehaviour>())
                 .Select(b => (b, active: b.gameObject.activeInHierarchy)).ToList();
+            var sources = root.transform.SelfAndDescendants().SelectMany(t => t.gameObject._components.OfType<AudioSource>())
+                .Where(s => !s.gameObject.activeInHierarchy).ToList();
             change();
+            foreach (AudioSource source in sources.Where(s => s.gameObject.activeInHierarchy))
+            {
+                PlayOnAwake(source);
+            }
             foreach (var (b, wasActive) in before)
             {
                 bool active = b.gameObject.activeInHierarchy;
@@ -329,7 +347,7 @@ namespace UnityEngine
 
         // A null public or [SerializeField] field of an object type gets: for a game component, the one
         // in the scene, else a new child carrying it; for an engine component, a new child carrying it;
-        // for a GameObject, a new blank child.
+        // for a GameObject, a new blank child; for a sound clip, a blank clip named after its object.
         private static void FillPlaceholders(List<Component> todo)
         {
             for (int i = 0; i < todo.Count; i++)
@@ -359,6 +377,15 @@ namespace UnityEngine
                             GameObject child = NewChild(c, f.Name);
                             value = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
                         }
+                        if (value is AudioSource source)
+                        {
+                            // A scene's placeholder source is one the game plays itself; a prefab's plays on awake.
+                            source.playOnAwake = c.gameObject._isPrefab;
+                        }
+                    }
+                    else if (type == typeof(AudioClip))
+                    {
+                        value = new AudioClip { name = c.gameObject.name };
                     }
                     if (value != null)
                     {

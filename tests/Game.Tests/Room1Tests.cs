@@ -189,4 +189,18 @@ public class Room1Tests : GameTest
         Run("wait 0.7");
         Assert.Equal("end", Scene);
     }
+
+    [Fact]
+    public void ADialogueHighlightsWhomItIsAboutUntilItEnds()
+    {
+        Event("interaction_doorPatientRoom");
+        Assert.Null(Text("DialogueHighlighter/Highlight_MrJones"));
+        Event("patientInterface_talk");
+        Assert.Equal("highlighted: MrJones", Text("DialogueHighlighter/Highlight_MrJones"));
+        Assert.Null(Text("DialogueHighlighter/Highlight_Nurse"));
+        Run("click AnswerElement(Clone) ClickAnswer");
+        Assert.Null(Text("DialogueHighlighter/Highlight_MrJones"));
+        Event("interaction_experiencedNurse");
+        Assert.Equal("highlighted: Nurse", Text("DialogueHighlighter/Highlight_Nurse"));
+    }
 }

@@ -78,6 +78,25 @@ public class Room2Tests : GameTest
     }
 
     [Fact]
+    public void TheEndSceneListsWhatTheNurseDidAndGoesBackToTheTitle()
+    {
+        Event("interaction_doorPatientRoom");
+        Run("wait 1");
+        Event("scenario2_makePatientCough");
+        Run("wait 1");
+        Event("scenario2_giveParacetamol_1g");
+        Run("wait 1", "click Tablet ShowViewPrescriptionTable", "wait 1");
+        Event("backToTitle");
+        WaitUntil(() => Scene == "end");
+        Assert.Equal(new[] { "Moved to patient room 13:00:00", "Scenario state changed to 1 13:00:00", "Tried to make the patient cough. 13:00:01",
+            "Paracetamol 1g has been given to the patient. 13:00:02", "Checked Prescription Chart 13:00:03" },
+            Host.Texts().Where(t => t.StartsWith("EndCanvas/Items/")).Select(t => t.Substring(t.IndexOf(": ") + 2)).Chunk(2).Select(p => p[0] + " " + p[1]));
+        Run("click StartViewController BackToTitleScene");
+        Assert.Equal("title", Scene);
+        Assert.Equal("Scenario 2", Text("TitleCanvas/Title/title_scenario2"));
+    }
+
+    [Fact]
     public void HenrikSpeaksAndComplainsWhenTheSettingsAreOn()
     {
         Event("interaction_doorPatientRoom");
@@ -177,6 +196,22 @@ public class Room2Tests : GameTest
         Event("insulinPenUsed");
         Event("patientInteraction_glucoseMeter");
         Run("click Tablet ShowViewAssessment");
+        Assert.Equal("8 mmol/L", Text("Tablet/ViewAssessment/AssessmentInterface/_textBloodGlucose"));
+    }
+
+    [Fact]
+    public void TheDevicesMeasureAndTheGlucometerAfterTheGlucosePen()
+    {
+        Event("interaction_doorPatientRoom");
+        Run("grab Glucometer right", "touch DropzoneGlucometer Glucometer", "release Glucometer");
+        Assert.Contains("Make sure to use the injection pen first.", Log);
+        Run("grab Thermometer right", "touch DropzoneEar Thermometer", "release Thermometer");
+        Run("grab BloodPressureDevice right", "touch DropzoneArm BloodPressureDevice", "release BloodPressureDevice");
+        Run("grab GlucosePen left", "touch DropzoneFingertip GlucosePen", "release GlucosePen");
+        Run("grab Glucometer right", "touch DropzoneGlucometer Glucometer", "release Glucometer");
+        Run("click Tablet ShowViewAssessment");
+        Assert.Equal("39.6°C", Text("Tablet/ViewAssessment/AssessmentInterface/_textTemperature"));
+        Assert.Equal("165", Text("Tablet/ViewAssessment/AssessmentInterface/_textBloodPressure"));
         Assert.Equal("8 mmol/L", Text("Tablet/ViewAssessment/AssessmentInterface/_textBloodGlucose"));
     }
 }

@@ -177,4 +177,19 @@ public class Room4Tests : GameTest
             Assert.True(shown.activeSelf, shown.name);
         }
     }
+
+    [Fact]
+    public void TheThermometerAtTheEarAndTheGlucometerAfterTheGlucosePenMeasure()
+    {
+        Event("goToPatientRoom");
+        Run("grab Thermometer right", "touch DropzoneEar Thermometer");
+        AssertDialogue("newstroke_thermometer");
+        Answer();
+        Assert.Equal("37.9°C", Text("Player/RightHand/Thermometer/_textTemperature"));
+        Run("grab GlucosePen left", "touch DropzoneFingertip GlucosePen", "release GlucosePen");
+        Run("grab Glucometer left", "touch DropzoneGlucometer Glucometer", "release Glucometer");
+        Run("click Tablet ShowViewAssessment");
+        Assert.Equal("37.9°C", Text("Tablet/ViewAssessment/AssessmentInterface/_textTemperature"));
+        Assert.Equal("12.3 mmol/L", Text("Tablet/ViewAssessment/AssessmentInterface/_textBloodGlucose"));
+    }
 }

@@ -227,4 +227,18 @@ public class Room5Tests : GameTest
             Assert.True(new Dialogue("schmidt2_" + id)._isValid, id);
         }
     }
+
+    [Fact]
+    public void TheGlucometerIsRefusedBeforeTheGlucosePenAndMeasuresAfterIt()
+    {
+        AssertDialogue("schmidt2_0");
+        Answer();
+        Run("grab Glucometer right", "touch DropzoneGlucometer Glucometer", "release Glucometer");
+        Assert.Equal("Make sure to use the injection pen first.", Text("InformationInterfaceController/_textInformation"));
+        Run("grab GlucosePen left", "touch DropzoneFingertip GlucosePen", "release GlucosePen");
+        Run("grab Glucometer right", "touch DropzoneGlucometer Glucometer", "release Glucometer");
+        Assert.Equal("Make sure to use the injection pen first.\\nYou can now use the Glucometer\\nBlood glucose = 8 mmol/L",
+            Text("InformationInterfaceController/_textInformation"));
+        Assert.True(Tracked("Used Glucose Pen"));
+    }
 }

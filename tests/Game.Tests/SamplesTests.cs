@@ -1,23 +1,16 @@
 using Obi;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The Obi samples, in the scenes "RopeSample" and "SailingSample", and the post-processing stack's
 // material factory.
 public class SamplesTests : GameTest
 {
-    private static void Load(string scene)
-    {
-        SceneManager.LoadScene(scene);
-        Run("wait 0.1");
-    }
-
     [Fact]
     public void TheRopeMadeAtRunTimeHoldsThePendulumAtItsEndAndWAndSWindIt()
     {
-        Load("RopeSample");
+        Run("scene RopeSample");
         Transform pendulum = GameObject.Find("Pendulum").transform;
         Assert.Equal(2f, Find<ObiSolver>("Rope").positions[^1].y, 0.001f);
         Assert.Equal(1.5f, pendulum.position.y, 0.001f);
@@ -30,7 +23,7 @@ public class SamplesTests : GameTest
     [Fact]
     public void TheRopeTenserPullsItsBodyDown()
     {
-        Load("RopeSample");
+        Run("scene RopeSample");
         Rigidbody weight = Find<Rigidbody>("Weight");
         float speed = weight.velocity.y, height = weight.transform.position.y;
         Run("wait 0.5");
@@ -41,7 +34,7 @@ public class SamplesTests : GameTest
     [Fact]
     public void ThePlayerMovesTheRopeEndWithWASD()
     {
-        Load("RopeSample");
+        Run("scene RopeSample");
         Rigidbody player = Find<Rigidbody>("WrapPlayer");
         Vector3 start = player.transform.position;
         Run("key D", "key W", "wait 0.1");
@@ -54,11 +47,12 @@ public class SamplesTests : GameTest
     [Fact]
     public void APegShowsWhetherItIsWrapped()
     {
-        Load("RopeSample");
+        Run("scene RopeSample");
         Wrappable peg = Find<Wrappable>("Peg");
         Material material = Find<MeshRenderer>("Peg").material;
-        Run("click Peg SetWrapped");
+        Run("click Peg SetWrapped", "show Peg");
         Assert.Equal(peg.wrappedColor, material.color);
+        Assert.Contains("Peg: position (-2.00, 2.00, 0.00), forward (0.00, 0.00, 1.00)\n  MeshRenderer: material colour RGBA(0.90, 0.90, 0.20, 1.00)", Log);
         Run("click Peg Reset");
         Assert.Equal(peg.normalColor, material.color);
     }
@@ -66,7 +60,7 @@ public class SamplesTests : GameTest
     [Fact]
     public void EachLaserRunsToTheParticleItHitsRedOrOnBlue()
     {
-        Load("SailingSample");
+        Run("scene SailingSample");
         LineRenderer hit = Find<LineRenderer>("Laser1"), miss = Find<LineRenderer>("Laser2");
         Assert.Equal(new Vector3(0f, 2f, 9.95f), hit.GetPosition(1));
         Assert.Equal(Color.red, hit.endColor);
@@ -77,7 +71,7 @@ public class SamplesTests : GameTest
     [Fact]
     public void TheTurnedRudderTurnsTheBoat()
     {
-        Load("SailingSample");
+        Run("scene SailingSample");
         Run("wait 1");
         Assert.True(GameObject.Find("Boat").transform.forward.x < -0.1f);
     }
@@ -85,7 +79,7 @@ public class SamplesTests : GameTest
     [Fact]
     public void ACannonballInTheWaterSplashesAndIsGoneASecondLater()
     {
-        Load("SailingSample");
+        Run("scene SailingSample");
         Run("touch Boat CannonBall");
         Assert.Null(GameObject.Find("WaterExplosion(Clone)"));
         Run("touch Water CannonBall");
@@ -99,23 +93,23 @@ public class SamplesTests : GameTest
     [Fact]
     public void AMineBobsAndBlowsUpWithTheBoatThatHitsIt()
     {
-        Load("SailingSample");
+        Run("scene SailingSample");
         Transform mine = GameObject.Find("Mine").transform;
         float height = mine.position.y;
         Run("wait 0.3");
         Assert.NotEqual(height, mine.position.y);
         Assert.InRange(mine.position.y, -0.2f, 0.2f);
-        EngineHost.Send(mine.GetComponent<Mine>(), "OnCollisionEnter", new Collision { collider = Find<Collider>("Boat") });
-        Run("wait 0.02");
+        Run("collide Mine Boat");
         Assert.Contains("BoatGameController::Die Boat", Log);
         Assert.Null(GameObject.Find("Mine"));
         Assert.NotNull(GameObject.Find("WaterExplosion(Clone)"));
     }
 
     [Fact]
-    public void TheFinishLineFinishesTheBoat()
+    public void TheFinishLineFinishesOnlyTheBoat()
     {
-        Load("SailingSample");
+        Run("scene SailingSample", "touch FinishLine CannonBall");
+        Assert.DoesNotContain("BoatGameController::Finish", Log);
         Run("touch FinishLine Boat");
         Assert.Contains("BoatGameController::Finish Boat", Log);
     }

@@ -101,6 +101,15 @@ public class TitleTests : GameTest
     }
 
     [Fact]
+    public void ACommandRightAfterASceneLoadMeetsTheSceneStarted()
+    {
+        Run("click StartViewController StartScenario 1", "click PatientInteractionWindowManager CallEvent interaction_doorPatientRoom",
+            "click PatientInteractionWindowManager CallEvent patientInterface_talk");
+        Assert.DoesNotContain("Exception", Log);
+        Assert.Equal("Mr Jones", Text("DialogueViewController/DialogueCanvas/NpcName/Name"));
+    }
+
+    [Fact]
     public void SaveIsLoadedAtTheNextStartAndADamagedFileIsLogged()
     {
         Assert.Contains("could not find file", Log);

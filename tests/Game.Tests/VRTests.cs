@@ -143,13 +143,16 @@ public class VRTests : GameTest
         Run("key P", "wait 0.1");
         LineRenderer left = GameObject.Find("LeftHand").GetComponentInChildren<LineRenderer>(true);
         LineRenderer right = GameObject.Find("RightHand").GetComponentInChildren<LineRenderer>(true);
+        // The right pointer, on from the start, points at the button: the right hand's press
+        // clicks it.
+        Run("press right");
+        Assert.True(right.gameObject.activeSelf);
+        Assert.False(left.gameObject.activeSelf);
+        Assert.Equal(1, Count("InterfaceInteractable::Click ButtonBackToTitle"));
+        Assert.Equal(1, Count("Starting Event backToTitle"));
         Run("press left");
         Assert.True(left.gameObject.activeSelf);
         Assert.False(right.gameObject.activeSelf);
-        Run("press right");
-        Assert.False(left.gameObject.activeSelf);
-        Assert.True(right.gameObject.activeSelf);
-        Assert.Contains("InterfaceInteractable::Click ButtonBackToTitle", Log);
         Run("wait 2.5");
         Assert.Equal("end", Scene);
     }
