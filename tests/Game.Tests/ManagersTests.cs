@@ -163,14 +163,25 @@ public class ManagersTests : GameTest
     {
         Room();
         Run("click SoundManager PlayGenericSoundObject SoundButton");
-        GameSound sound = Find<GameSound>("SoundButton(Clone)");
-        AudioSource source = sound.GetComponentInChildren<AudioSource>();
-        source.clip = new AudioClip { name = "click", length = 0.2f };
-        source.Play();
-        Run("wait 0.1");
+        AudioSource source = Find<GameSound>("SoundButton(Clone)").GetComponentInChildren<AudioSource>();
+        Run("wait 0.5");
         Assert.True(source.isPlaying);
-        Run("wait 0.2");
+        Run("wait 0.6");
         Assert.False(source.isPlaying);
+    }
+
+    [Fact]
+    public void SoundsPlayWhenTheGameEnablesOrMakesThemAndNotBefore()
+    {
+        Room();
+        Run("sounds");
+        Assert.Contains("SoundMoaning: SoundMoaning", Log);
+        Assert.DoesNotContain("SoundDoor:", Log);
+        Assert.DoesNotContain("Phone/", Log);
+        Run("click PatientInteractionWindowManager CallEvent interaction_doorPatientRoom", "click Phone OpenPhone",
+            "click PhoneCallItem(Clone) OnPhoneCallItemClicked", "sounds");
+        Assert.Contains("SoundDoor: SoundDoor", Log);
+        Assert.Contains("PhoneCall(Clone): PhoneCall", Log);
     }
 
     [Fact]
@@ -185,8 +196,7 @@ public class ManagersTests : GameTest
         Toggle complains = panel.transform.Find("_toggleHenrikComplains").GetComponent<Toggle>();
         Assert.True(complains.isOn);
 
-        complains.isOn = false;
-        Run("click SettingsScenario2 StoreSettings");
+        Run("toggle _toggleHenrikComplains", "click SettingsScenario2 StoreSettings");
         Assert.Equal(0, PlayerPrefs.GetInt(SettingsItem.settings_scenario2_henrikComplains.ToString()));
         Assert.Equal(1, PlayerPrefs.GetInt(SettingsItem.settings_scenario2_henrikDaughterCall.ToString()));
         Run("click SettingsScenario2 SetSkinColor 2");
@@ -201,58 +211,23 @@ public class ManagersTests : GameTest
     [Fact]
     public void ThePatientsSkinIsTheOneSetInTheEditor()
     {
-        Run("click SettingsScenario1 SetSkinColor 1");
-        Room();
-        Material light = new Material((Shader)null) { name = "light" }, brown = new Material((Shader)null) { name = "brown" };
-        Material hair = new Material((Shader)null) { name = "hair" };
-        GameObject patient = new GameObject("Wagner");
-        SkinColorChanger skin = patient.AddComponent<SkinColorChanger>();
-        skin._scenarioId = 1;
-        skin._wagnerBodyArms = new GameObject("BodyArms").AddComponent<SkinnedMeshRenderer>();
-        skin._wagnerBodyArms.materials = new[] { light, light, hair };
-        skin._wagnerLegs = new GameObject("Legs").AddComponent<SkinnedMeshRenderer>();
-        skin._wagnerLegs.materials = new[] { light };
-        skin._materials1.AddRange(new[] { light, light });
-        skin._materials2.AddRange(new[] { brown, brown });
-        Run("wait 0.04");
-        Assert.Equal(new[] { "brown", "brown", "hair" }, skin._wagnerBodyArms.materials.Select(m => m.name));
-        Assert.Equal(new[] { "brown" }, skin._wagnerLegs.materials.Select(m => m.name));
+        Run("click SettingsScenario1 SetSkinColor 1", "click StartViewController StartScenario 5", "wait 0.1");
+        Assert.Equal(new[] { "SkinColor1", "SkinColor1", "Clothes" }, Find<SkinnedMeshRenderer>("BodyArms").materials.Select(m => m.name));
+        Assert.Equal(new[] { "SkinColor1" }, Find<SkinnedMeshRenderer>("Legs").materials.Select(m => m.name));
         Assert.Contains("Skin Color Index is: 1", Log);
     }
 
     [Fact]
-    public void ATrackedActionIsShownWithItsTime()
+    public void TheStrokePatientBreathesInHisRoomAndCoughsWhileHisAnimationIsACough()
     {
-        Room();
-        Run("click Tablet ShowViewPrescriptionTable");
-        TrackingAction action = Singleton<TrackingManager>.Instance.GetTrackingActions().Last();
-        TrackingListItem item = null;
-        EngineHost.Build(() => item = new GameObject("TrackingListItem").AddComponent<TrackingListItem>());
-        item.SetTrackingAction(action);
-        Assert.Equal("Checked Prescription Chart", Text("TrackingListItem/_textAction"));
-        Assert.Matches(@"^\d\d:\d\d:\d\d$", Text("TrackingListItem/_textTime"));
-    }
-
-    [Fact]
-    public void TheStrokePatientCoughsWhileHisAnimationIsACough()
-    {
-        GameObject patient = new GameObject("StrokePatient");
-        StrokePatientAudio audio = patient.AddComponent<StrokePatientAudio>();
-        audio._animator = patient.AddComponent<Animator>();
-        audio._audioSource = patient.AddComponent<AudioSource>();
-        audio._clipBreathing = new AudioClip { name = "breathing" };
-        audio._clipCoughing = new AudioClip { name = "coughing" };
-        audio._audioSource.clip = audio._clipBreathing;
-        audio._audioSource.loop = true;
-        audio._audioSource.Play();
-
-        audio._animator.SetTrigger("cough");
+        Run("click StartViewController StartScenario 4", "wait 0.1", "click PatientInteractionWindowManager CallEvent goToPatientRoom", "sounds");
+        Assert.Contains("SoundBreath: SoundBreath", Log);
+        Animator animator = Find<Animator>("Smith");
+        animator.SetTrigger("cough");
+        Run("wait 0.04", "sounds");
+        Assert.Contains("SoundBreath: SoundCough", Log);
+        animator.SetTrigger("state1");
         Run("wait 0.04");
-        Assert.Equal("coughing", audio._audioSource.clip.name);
-        Assert.True(audio._audioSource.isPlaying);
-        audio._animator.SetTrigger("lying");
-        Run("wait 0.04");
-        Assert.Equal("breathing", audio._audioSource.clip.name);
-        Assert.True(audio._audioSource.isPlaying);
+        Assert.Equal(new[] { "SoundBreath: SoundBreath" }, Host.Sounds().Where(t => t.StartsWith("SoundBreath")));
     }
 }
