@@ -23,8 +23,7 @@ public static partial class Host
         SceneManager.sceneLoaded += (scene, mode) => _sceneLoaded = true;
         SceneManager.LoadScene("title");
         // The scene loads at the end of the first frame and starts in the second.
-        EngineHost.Frame();
-        EngineHost.Frame();
+        Frame();
     }
 
     // Runs one command; false for quit.

@@ -8,14 +8,13 @@ using UnityEngine.SceneManagement;
 // the editor does, deliver a collision, and show what a person sees of an object that has no text.
 public static partial class Host
 {
-    // The scene loads at the end of the first frame and starts in the second; what its Start waits a
-    // frame for (the rope sample's rope and pendulum) is done in the third.
+    // The scene loads at the end of the first frame and starts in the second (Frame); what its Start
+    // waits a frame for (the rope sample's rope and pendulum) is done in the third.
     private static void OpenScene(string name)
     {
         SceneManager.LoadScene(name);
-        EngineHost.Frame();
-        EngineHost.Frame();
-        EngineHost.Frame();
+        Frame();
+        Frame();
     }
 
     // OTHER's collider hits OBJECT: each gets OnCollisionEnter with the other's collider, as in Unity.

@@ -27,9 +27,4 @@ public static partial class Scenes
         skin._materials3.AddRange(new[] { colours[2], colours[2], colours[2] });
         return skin;
     }
-
-    private static Material Blank(string name)
-    {
-        return new Material(Shader.Find("Standard")) { name = name };
-    }
 }

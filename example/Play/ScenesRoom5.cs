@@ -39,7 +39,7 @@ public static partial class Scenes
         scenario._scenario5RopeManager = Child("Scenario5RopeManager", null).AddComponent<Scenario5RopeManager>();
         Set(scenario._scenario5RopeManager, "_objectAnchorBedsideAlarmRemote", Child("AnchorCable", scenario._bedRemote.transform));
         Set(scenario._scenario5RopeManager, "_objectAnchorBedsideAlarmStation", Place("AnchorCableWall", new Vector3(-0.5f, 1f, 0f)));
-        Set(scenario._scenario5RopeManager, "_materialBedsideAlarm", new Material(Shader.Find("Standard")) { name = "BedsideAlarm" });
+        Set(scenario._scenario5RopeManager, "_materialBedsideAlarm", Blank("BedsideAlarm"));
         scenario._radio = Child("Radio", null).AddComponent<Radio>();
         scenario._radio._soundMusic = GameObject.Find("SoundMusic").GetComponent<AudioSource>();
         scenario._radio._soundInterface = GameObject.Find("SoundRadioSwitch").GetComponent<AudioSource>();

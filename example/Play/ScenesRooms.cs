@@ -65,7 +65,7 @@ public static partial class Scenes
         scenario._ropeManager = Child("Scenario3RopeManager", null).AddComponent<Scenario3RopeManager>();
         foreach (string tube in new[] { "Catheter", "Infusion", "Drainage", "BedsideAlarm", "BedRemote" })
         {
-            Set(scenario._ropeManager, "_material" + tube, new Material(Shader.Find("Standard")) { name = tube });
+            Set(scenario._ropeManager, "_material" + tube, Blank(tube));
         }
         scenario._bedRemote = Child("BedRemote", null).AddComponent<BedRemote>();
         scenario._bedRemote._soundBeep = Sound("SoundBeep", false);
