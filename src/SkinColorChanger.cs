@@ -63,7 +63,7 @@ public class SkinColorChanger : MonoBehaviour
 
             else if(_scenarioId == 2)
             {
-                Material[] mats = _wagnerBodyArms.materials;
+                Material[] mats = _margrethe.materials;
                 mats[0] = materials[0];
                 mats[1] = materials[1];
                 mats[2] = materials[2];
@@ -72,10 +72,10 @@ public class SkinColorChanger : MonoBehaviour
 
             else if(_scenarioId == 3)
             {
-                Material[] mats = _wagnerBodyArms.materials;
+                Material[] mats = _smithBodyArms.materials;
                 mats[0] = materials[0];
                 mats[1] = materials[1];
-                Material[] mats2 = _wagnerLegs.materials;
+                Material[] mats2 = _smithLegs.materials;
                 mats2[0] = materials[0];
                 _smithBodyArms.materials = mats;
                 _smithLegs.materials = mats2;

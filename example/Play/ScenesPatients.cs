@@ -5,9 +5,9 @@ using UnityEngine;
 public static partial class Scenes
 {
     // The patient's body and legs with a SkinColorChanger for settings scenario scenarioId (1: the
-    // patient of scenarios 3 and 5, 2: Margrethe, 3: the stroke patient of scenario 4). It copies the
-    // materials of its "Wagner" renderers onto the patient's, so those are the patient's own here;
-    // each of its three lists holds a blank placeholder material for that skin colour.
+    // patient of scenarios 3 and 5, 2: Margrethe, 3: the stroke patient of scenario 4). Its renderers
+    // for each of those patients ("Wagner" for 1) are this patient's own here; each of its three
+    // lists holds a blank placeholder material for that skin colour.
     private static SkinColorChanger Skin(GameObject patient, int scenarioId)
     {
         SkinnedMeshRenderer body = Child("BodyArms", patient.transform).AddComponent<SkinnedMeshRenderer>();

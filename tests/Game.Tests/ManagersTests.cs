@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -215,6 +216,35 @@ public class ManagersTests : GameTest
         Assert.Equal(new[] { "SkinColor1", "SkinColor1", "Clothes" }, Find<SkinnedMeshRenderer>("BodyArms").materials.Select(m => m.name));
         Assert.Equal(new[] { "SkinColor1" }, Find<SkinnedMeshRenderer>("Legs").materials.Select(m => m.name));
         Assert.Contains("Skin Color Index is: 1", Log);
+    }
+
+    // Margrethe's and Smith's rooms wire their own renderers and none of the other patient's.
+    private static void WithoutWagnerRenderers()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            foreach (SkinColorChanger skin in Object.FindObjectsOfType<SkinColorChanger>())
+            {
+                skin._wagnerBodyArms = skin._wagnerLegs = null;
+            }
+        };
+    }
+
+    [Fact]
+    public void MargretheWearsTheSkinSetInTheEditor()
+    {
+        WithoutWagnerRenderers();
+        Run("select DropdownScenario 1", "click SettingsScenario2 SetSkinColor 2", "click StartViewController StartScenario 2", "wait 0.1");
+        Assert.Equal(new[] { "SkinColor2", "SkinColor2", "SkinColor2" }, Find<SkinnedMeshRenderer>("BodyArms").materials.Select(m => m.name));
+    }
+
+    [Fact]
+    public void SmithWearsTheSkinSetInTheEditor()
+    {
+        WithoutWagnerRenderers();
+        Run("select DropdownScenario 2", "click SettingsScenario3 SetSkinColor 1", "click StartViewController StartScenario 4", "wait 0.1");
+        Assert.Equal(new[] { "SkinColor1", "SkinColor1", "Clothes" }, Find<SkinnedMeshRenderer>("BodyArms").materials.Select(m => m.name));
+        Assert.Equal(new[] { "SkinColor1" }, Find<SkinnedMeshRenderer>("Legs").materials.Select(m => m.name));
     }
 
     [Fact]
