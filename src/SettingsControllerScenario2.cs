@@ -20,9 +20,7 @@ public class SettingsControllerScenario2 : SettingsController
     public void SetSkinColor(int color)
     {
         PlayerPrefs.SetInt("settings_scenario2_patientSkin", color);
-        _skinColorImage.sprite = _skinColorPreviews[0];
-        // Refresh replaces the sprite set above with the preview at the stored index.
-        Refresh();
+        _skinColorImage.sprite = _skinColorPreviews[color];
     }
 
     public void StoreSettings()

@@ -18,9 +18,7 @@ public class SettingsControllerScenario3 : SettingsController
     public void SetSkinColor(int color)
     {
         PlayerPrefs.SetInt("settings_scenario3_patientSkin", color);
-        _skinColorImage.sprite = _skinColorPreviews[0];
-        // Refresh replaces the sprite set above with the preview at the stored index.
-        Refresh();
+        _skinColorImage.sprite = _skinColorPreviews[color];
     }
 
     public void StoreSettings()

@@ -22,6 +22,7 @@ public class TimeManager : MonoBehaviour, IEventObserver
     public GameObject _objClock;
     bool _timeFrozen;
     bool _timeFrozenByEvent;
+    bool _addingMinutes;
 
     private int _previousDay = 0;
     private int _previousShift = 0;
@@ -59,20 +60,20 @@ public class TimeManager : MonoBehaviour, IEventObserver
 
     void Update()
     {
-        // Arrow keys adjust the clock directly by an hour or 15 minutes; the minute step can drive
-        // the value below zero, which no branch below corrects.
-        if (Input.GetKeyUp(KeyCode.UpArrow))
+        // Arrow keys adjust the clock directly by an hour or 15 minutes; the branches below borrow
+        // and carry. Keys and frame time count once a frame, not again when AddMinutes calls this.
+        if (!_addingMinutes && Input.GetKeyUp(KeyCode.UpArrow))
         {
             _hour24++;
         }
-        if (Input.GetKeyUp(KeyCode.DownArrow))
+        if (!_addingMinutes && Input.GetKeyUp(KeyCode.DownArrow))
             _hour24--;
-        if (Input.GetKeyUp(KeyCode.RightArrow))
+        if (!_addingMinutes && Input.GetKeyUp(KeyCode.RightArrow))
             _minute += 15;
-        if (Input.GetKeyUp(KeyCode.LeftArrow))
+        if (!_addingMinutes && Input.GetKeyUp(KeyCode.LeftArrow))
             _minute -= 15;
 
-        if (!_timeFrozen && !_timeFrozenByEvent)
+        if (!_addingMinutes && !_timeFrozen && !_timeFrozenByEvent)
             _second += Time.deltaTime*50; //*50 otherwise game time is too slow, min to sec = *60 results boring time gaps
 
         // Only one carry happens per frame, so a large jump (for example from AddMinutes) unwinds
@@ -90,11 +91,23 @@ public class TimeManager : MonoBehaviour, IEventObserver
             StartTimeEvent();
         };
 
+        if (_minute < 0)
+        {
+            _hour24--;
+            _minute += 60;
+        }
+
         // The hour rolls over at 24, as AddTimeStopEvent wraps end hours, keeping both in 0..23.
         if (_hour24 >= 24)
         {
             _hour24 -= 24;
             _day++;
+        }
+
+        if (_hour24 < 0)
+        {
+            _hour24 += 24;
+            _day--;
         }
 
         // Iterates backwards because fired events are removed from the list inside the loop.
@@ -187,8 +200,10 @@ public class TimeManager : MonoBehaviour, IEventObserver
         }
         _minute += (int)minutes;
         // Calling Update directly applies the carry and fires any due timers immediately instead
-        // of waiting for the next frame, and also re-reads arrow-key input.
+        // of waiting for the next frame.
+        _addingMinutes = true;
         Update();
+        _addingMinutes = false;
         UpdateTimeUIPanel();
     }
 

@@ -15,7 +15,7 @@ public class WrapRopePlayerController : MonoBehaviour
     /// <summary>
     /// W and S move along world up and down, not forward and back.
     /// </summary>
-    void Update()
+    void FixedUpdate()
     {
         Vector3 inputDir = Vector3.zero;
         if (Input.GetKey(KeyCode.W))

@@ -27,7 +27,9 @@ public class Wrappable : MonoBehaviour
     public void Reset()
     {
         wrapped = false;
-        localMaterial.color = normalColor;
+        // The editor sends Reset when the component is added, before any Awake has made the copy.
+        if (localMaterial != null)
+            localMaterial.color = normalColor;
     }
 
     public void SetWrapped()
