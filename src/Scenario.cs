@@ -673,7 +673,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             }
         }
         // The message shown comes from the state counter. The tablet value, however, comes from
-        // _pulse, which follows al and therefore the state as it was at the last Update.
+        // _pulse, which follows al and therefore the state as it was at the last Update; a state
+        // without a case sets _pulse to the 120 that its message shows.
         if (startedEvent == GameEvent.patientInterface_checkPulse)
         {
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
@@ -703,6 +704,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             else
             {
                 _scenarioManager.DisplayInformation("Pulse = 120 BPM");
+                _pulse = 120;
             }
             // The pulse for state 1 or 4 is 120. In state 1 the message and the tablet both show
             // 120. Right after a state change made earlier in the same frame, the two can differ.
@@ -831,9 +833,10 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             else
             {
                 _scenarioManager.DisplayInformation("Blood glucose = 10 mmol/L");
+                _bloodGlucose = "10";
             }
-            // _bloodGlucose stays null until a state with a case in RefreshScenarioState has been
-            // reached. In that situation an empty string is sent.
+            // A listed state sends the value RefreshScenarioState set for al; a state without a case
+            // above sets _bloodGlucose to the 10 that its message shows.
             _assessmentInterface.PutAvailableForType(AssessmentType.bloodGlucose, (_bloodGlucose ?? ""));
             return;
         }
@@ -1021,16 +1024,19 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             return;
         }
 
-        // Entering the patient room starts the scenario. It arms both timers and resets the state
-        // to 1, and it does the same again each time the door is used.
+        // The first entry into the patient room starts the scenario: it arms both timers and sets
+        // the state to 1. Later entries only move the player and keep the state.
         if (startedEvent == GameEvent.interaction_doorPatientRoom)
         {
             AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundDoor")).GetComponent("AudioSource");
             audio.Play();
 
 
-            _startedScenario = true;
-            Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 1);
+            if (!_startedScenario)
+            {
+                _startedScenario = true;
+                Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 1);
+            }
             _scenarioManager.TeleportPlayerToMrJonesRoom();
 
 

@@ -480,8 +480,9 @@ public class Scenario3 : Scenario
                         {
                             // Vomit sub-states: 0 means nausea announced; 1 means vomited into the
                             // bag; 2 means vomited without a bag. States 3 and 4 follow smith_24,
-                            // and 5 and 6 follow smith_27. Odd values are the bag path and even
-                            // values the no-bag path. CheckVomitState relies on this parity.
+                            // 5 and 6 follow smith_27, and 7 and 8 follow smith_13. Odd values are
+                            // the bag path and even values the no-bag path. CheckVomitState relies
+                            // on this parity.
                             if (_vomitScenarioState == 0)
                             {
                                 if (!_scenarioManager.IsInDialogue())
@@ -543,11 +544,11 @@ public class Scenario3 : Scenario
                                 {
                                     _timerVomit += Time.deltaTime;
                                 }
-                                // Nothing here advances the state or stops the timer, so once past
-                                // 620 s this branch calls StartDialogue for smith_13 on every
-                                // frame the scene is not in dialogue.
+                                // Past 620 s the nurse's smith_13 starts once: the state moves on
+                                // to 7 or 8, which no branch here handles.
                                 if (_timerVomit > 620f)
                                 {
+                                    _vomitScenarioState += 2;
                                     _scenarioManager.StartDialogue("smith_13", _anchorNurse);
                                 }
                             }
@@ -1344,18 +1345,18 @@ public class Scenario3 : Scenario
     }
 
     /// <summary>
-    /// The vomit is handled only when its clean-up tasks are complete. In the no-bag states (2, 4,
-    /// 6) the sickness bag must also be disposed. In every other state, changing the sheets and
-    /// cleaning the patient are enough. The nurse is sent back to the station only from states 6
-    /// and 5, the states reached after smith_27.
+    /// The vomit is handled only when its clean-up tasks are complete. In the bag states (1, 3, 5,
+    /// 7) the sickness bag must also be disposed. In every other state, changing the sheets and
+    /// cleaning the patient are enough. The nurse is sent back to the station only from states 5
+    /// and 6, the states reached after smith_27.
     /// </summary>
     public void CheckVomitState()
     {
-        if (_vomitScenarioState == 2 || _vomitScenarioState == 4 || _vomitScenarioState == 6)
+        if (_vomitScenarioState == 1 || _vomitScenarioState == 3 || _vomitScenarioState == 5 || _vomitScenarioState == 7)
         {
             if (_vomitChangedBedsheets && _vomitDisposedSicknessBag && _vomitHelpedCleanUp)
             {
-                if (_vomitScenarioState == 6)
+                if (_vomitScenarioState == 5)
                 {
                     Singleton<TransitionManager>.Instance.AddProcess(TransitionAction.fadeIn, 0.0f, TransitionType.scenario3_moveNurseToStation, "");
                 }
@@ -1370,7 +1371,7 @@ public class Scenario3 : Scenario
         {
             if (_vomitChangedBedsheets && _vomitHelpedCleanUp)
             {
-                if (_vomitScenarioState == 5)
+                if (_vomitScenarioState == 6)
                 {
                     Singleton<TransitionManager>.Instance.AddProcess(TransitionAction.fadeIn, 0.0f, TransitionType.scenario3_moveNurseToStation, "");
                 }

@@ -1268,11 +1268,11 @@ public class Scenario4 : Scenario
                 displayPatienCommunicationSymbol = true;
             }
 
-            // With the EWS checked: if dialogue 2 has already played, that report option is shown
-            // again. Otherwise the EWS report (dialogue 4) is offered until it has played.
+            // With the EWS checked: the state report (dialogue 2) is offered until it has played.
+            // After it, the EWS report (dialogue 4) is offered until it has played.
             if (GameStateVariableManager.Instance.GetGameStateVariable(GameStateVariable.scenario4_state0_checkedEWS) == true)
             {
-                if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_2.ToString()) == false)
+                if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_2.ToString()) == true)
                 {
                     if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_4.ToString()) == false)
                     {
@@ -1379,12 +1379,12 @@ public class Scenario4 : Scenario
                 }
             }else{
                 Debug.Log("DEBUG: Did check EWS and cant get back to Dialogue 9");
-                // With the EWS checked but neither report flag set, dialogue 11 is offered once it
-                // has already played.
+                // With the EWS checked but neither report flag set, dialogue 11 is offered until it
+                // has played.
                 if (GameStateVariableManager.Instance.GetGameStateVariable(GameStateVariable.scenario4_state0_checkedEWSAndReportedItToNurse) == false && 
                     GameStateVariableManager.Instance.GetGameStateVariable(GameStateVariable.scenario4_state0_calledNurseReportWithoutEWS) == false)
                 {
-                    if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_11.ToString()) == true)
+                    if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_11.ToString()) == false)
                     {
                         _phoneManager.AddPhoneCall(new PhoneCall(DatabaseDialogues.newstroke_dialogue_11.ToString(),DatabaseDialogues.newstroke_dialogue_11.ToString(), "Call doctor and state the urgency of the situation"));
                         isCallingDoctorActuallyAllowed = true;
@@ -1545,9 +1545,10 @@ public class Scenario4 : Scenario
                 }
             }
 
-            // The paracetamol report (dialogue 19) is hidden once dialogue 16 has played, and it
-            // needs the prescription chart flag to be set.
-            if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_16.ToString()) == false)
+            // The paracetamol report (dialogue 19) is hidden once dialogue 16 or 19 has played, and
+            // it needs the prescription chart flag to be set.
+            if (_scenarioManager.ContainsPlayedDialogue(DatabaseDialogues.newstroke_dialogue_16.ToString()) == false &&
+                _scenarioManager.ContainsPlayedDialogue("newstroke_dialogue_19") == false)
             {
                 if (GameStateVariableManager.Instance.GetGameStateVariable(GameStateVariable.scenario4_checkedPrescriptionChart) == true)
                 {

@@ -1270,7 +1270,7 @@ public class Scenario5 : Scenario
         }
         else if (startedEvent == GameEvent.scenario5_state4_state5_talk_tellTruth)
         {
-            _buttonDialogue_state4_state5_talk_acceptReality.SetActive(false);
+            _buttonDialogue_state4_state5_talk_tellTruth.SetActive(false);
             _scenarioManager.StartDialogue("schmidt2_32", _anchorPatient);
         }
         else if (startedEvent == GameEvent.backToTitle)

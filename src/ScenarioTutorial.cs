@@ -168,7 +168,9 @@ public class ScenarioTutorial : Scenario
         {
             if (_waitingForThermometerDrop == false)
             {
-                _objectArrowThermometer.SetActive(false);
+                // Until the measurement, the arrow points the player back to the dropped
+                // thermometer.
+                _objectArrowThermometer.SetActive(!_timerThermometerEnabled);
                 _objectArrowPatientEar.SetActive(false);
             }
         }

@@ -109,6 +109,10 @@ public class Room1Tests : GameTest
         Run("click AnswerElement(Clone) ClickAnswer");
         Event("patientInteraction_morphine20mg");
         Assert.Equal(7, State);
+        Event("interaction_doorNursingRoom");
+        Event("interaction_doorPatientRoom");
+        Run("wait 0.1");
+        Assert.Equal(7, State);
         Run("wait 240.1");
         Assert.Equal(28, State);
         Assert.Equal("Negative End", Text("EndScreen/EndTitle"));

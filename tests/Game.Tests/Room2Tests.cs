@@ -154,6 +154,16 @@ public class Room2Tests : GameTest
     }
 
     [Fact]
+    public void AMedicineGivenThroughItsTransitionSetsOnlyItsOwnFlag()
+    {
+        PlayerPrefs.SetString("medicine_to_give", "scenario2_giveMedicineMorphine_2_5mg");
+        Singleton<TransitionManager>.Instance.AddProcess(TransitionAction.fadeIn, 0, TransitionType.giveMedicine, "");
+        WaitUntil(() => Scenario._gaveMorphine_2_5mg);
+        Assert.True(Scenario._gaveMorphine_2_5mg);
+        Assert.False(Scenario._gaveParacetamol || Scenario._gavePipercillin);
+    }
+
+    [Fact]
     public void TheTabletRequestsRaiseTheirEventsAndAreMarkedDone()
     {
         Scenario.UnlockDoctorActions();

@@ -153,7 +153,32 @@ public class Room3Tests : GameTest
         Assert.True(Singleton<GameStateVariableManager>.Instance.GetGameStateVariable(GameStateVariable.scenario3_hadVomit));
         Event("scenario3_vomitCleanBedsheets");
         Event("scenario3_vomitCleanPatient");
+        Assert.NotNull(GameObject.Find("interfaceObjectHandleVomit"));
+        Event("scenario3_vomitDisposeBag");
         Assert.Null(GameObject.Find("interfaceObjectHandleVomit"));
+    }
+
+    [Fact]
+    public void WithoutABagThePatientVomitsAndAtLastAnnaComesOnce()
+    {
+        PlayerPrefs.SetInt(SettingsItem.settings_scenario1_patientNeedsToVomit.ToString(), 1);
+        Handover();
+        Run("key Z", "wait 10.1");
+        AssertDialogue("smith_21");
+        Answer();
+        Run("wait 30.1");
+        AssertDialogue("smith_22");
+        Answer();
+        foreach (string id in new[] { "smith_24", "smith_27", "smith_13" })
+        {
+            Run("wait 40.1");
+            AssertDialogue(id);
+            Answer();
+        }
+        Run("wait 0.5");
+        Assert.Single(Log.Split('\n'), l => l.Trim() == "Start Dialogue smith_13");
+        WaitUntil(() => Scene == "end");
+        Assert.Equal("end", Scene);
     }
 
     [Fact]

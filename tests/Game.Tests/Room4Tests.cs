@@ -156,6 +156,25 @@ public class Room4Tests : GameTest
     }
 
     [Fact]
+    public void WithTheEWSCheckedTheNurseHearsTheStateThenTheEWSAndTheDoctorIsCalledBack()
+    {
+        Event("goToPatientRoom");
+        MeasureEverything();
+        Assert.True(Scenario._objectScenario4_state0_reportPatientsStateToNurseDialogue2.activeSelf);
+        Assert.False(Scenario._objectScenario4_state0_reportPatientsEWSToNurse.activeSelf);
+        Call("newstroke_dialogue_11");
+        Event("scenario4_state0_reportPatientsStateToNurseDialogue2");
+        AssertDialogue("newstroke_dialogue_2");
+        Answer();
+        Assert.False(Scenario._objectScenario4_state0_reportPatientsStateToNurseDialogue2.activeSelf);
+        Event("scenario4_state0_reportPatientsEWSToNurse");
+        AssertDialogue("newstroke_dialogue_4");
+        Answer();
+        Run("click Phone OpenPhone");
+        Assert.Equal("Call doctor and state the urgency of the situation Get back to the duty doctor", Screen("PhoneManager/PhoneInterface/PhoneCallItems/"));
+    }
+
+    [Fact]
     public void EveryDialogueHasItsFileAndRaisesWhatTheScenarioWaitsFor()
     {
         foreach (string id in Enum.GetNames(typeof(DatabaseDialogues)).Concat(new[] { "stroke_nurse_introduction", "stroke_nurse_state_0",
