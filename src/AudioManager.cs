@@ -66,9 +66,8 @@ public class AudioManager : Singleton<AudioManager>
             }
             else
             {
-                // A paused track does not report playing, so it is left paused rather than
-                // stopped.
-                if (bgm.IsPlaying())
+                // A paused track does not report playing, so it is stopped as well.
+                if (bgm.IsPlaying() || bgm.IsPaused())
                 {
                     bgm.Stop();
                 }
@@ -94,7 +93,7 @@ public class AudioManager : Singleton<AudioManager>
             }
             else
             {
-                if (bgm.IsPlaying())
+                if (bgm.IsPlaying() || bgm.IsPaused())
                 {
                     bgm.Stop();
                 }

@@ -68,8 +68,11 @@ public class DialogueButtonElement : MonoBehaviour
 
     public void Clicked()
     {
-        // This throws when no SoundManager was found in Awake.
-        _soundManager.PlayGenericSoundObject("SoundButton");
+        // Without a SoundManager found in Awake the click plays no sound.
+        if (_soundManager != null)
+        {
+            _soundManager.PlayGenericSoundObject("SoundButton");
+        }
     }
 
     public string GetKey()

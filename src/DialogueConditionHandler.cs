@@ -34,17 +34,17 @@ public static class DialogueConditionHandler
                         }
                         break;
                     case GSCConditionType.maximum:
-                        // Here maximum is met when the counter is at or above the threshold. For
-                        // example, a threshold of 3 matches counters of 3, 4 and more.
-                        if (castGSCCondition._conditionThreshold <= conditionSetCount)
+                        // As for starting nodes, maximum is met when the counter is at or below the
+                        // threshold. For example, a threshold of 3 matches counters of 3 and less.
+                        if (castGSCCondition._conditionThreshold >= conditionSetCount)
                         {
                             return true;
                         }
                         break;
                     case GSCConditionType.minimum:
-                        // Here minimum is met when the counter is at or below the threshold. For
-                        // example, a threshold of 3 matches counters of 3 and less.
-                        if (castGSCCondition._conditionThreshold >= conditionSetCount)
+                        // Minimum is met when the counter is at or above the threshold. For
+                        // example, a threshold of 3 matches counters of 3, 4 and more.
+                        if (castGSCCondition._conditionThreshold <= conditionSetCount)
                         {
                             return true;
                         }

@@ -262,9 +262,10 @@ public class DialogueViewController : MonoBehaviour
                                 DialogueButtonElement el = newMessagePrefab.GetComponent("DialogueButtonElement") as DialogueButtonElement;
                                 Text newMessageText = newMessagePrefab.GetComponent("Text") as Text;
 
-                                // Info buttons start non-interactable; each is stored so
-                                // ReactToLearnedInformation can turn it into text later.
+                                // Info buttons start non-interactable; each is stored with its
+                                // keyword so ReactToLearnedInformation can turn it into text later.
                                 el.SetInteractable(false);
+                                el.SetKey(key);
                                 newMessageText.text = splitText[0];
 
                                 newMessagePrefab.transform.SetParent(_messagePanel.transform); // set parent to the message panel

@@ -70,6 +70,12 @@ public class EventManager : Singleton<EventManager>
             return;
         }
 
+        // An observer registered during this dispatch is still queued: it is taken out of the queue.
+        if(_observersToAdd.Remove(observer))
+        {
+            return;
+        }
+
         // Checked against the live list. An observer removed during dispatch still receives the
         // current event if its turn has not come yet.
         if(!_observers.Contains(observer))
@@ -132,21 +138,23 @@ public class EventManager : Singleton<EventManager>
             Debug.Log("EventManager::StartEvent called with unknown event.");
         }
 
+        // An event started from an observer's callback leaves the flag as the outer dispatch set it.
+        bool wasIterating = _isIterating;
         _isIterating = true;
         Debug.Log("Starting Event " + eventToStart.ToString());
         foreach(IEventObserver observer in _observers)
         {
             observer.EventStarted(eventToStart);
         }
-        _isIterating = false;
+        _isIterating = wasIterating;
 
-        // Queued additions are applied before queued removals.
-        if (_observersToAdd.Count > 0)
+        // Queued additions are applied before queued removals, once the outermost dispatch is done.
+        if (!_isIterating && _observersToAdd.Count > 0)
         {
             RegisterStoredObservers();
         }
 
-        if (_observersToRemove.Count > 0)
+        if (!_isIterating && _observersToRemove.Count > 0)
         {
             DeregisterStoredObservers();
         }
@@ -163,19 +171,20 @@ public class EventManager : Singleton<EventManager>
 
         Debug.Log("Ending Event " + eventToEnd.ToString());
 
+        bool wasIterating = _isIterating;
         _isIterating = true;
         foreach (IEventObserver observer in _observers)
         {
             observer.EventEnded(eventToEnd);
         }
-        _isIterating = false;
+        _isIterating = wasIterating;
 
-        if (_observersToAdd.Count > 0)
+        if (!_isIterating && _observersToAdd.Count > 0)
         {
             RegisterStoredObservers();
         }
 
-        if (_observersToRemove.Count > 0)
+        if (!_isIterating && _observersToRemove.Count > 0)
         {
             DeregisterStoredObservers();
         }

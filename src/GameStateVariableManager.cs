@@ -126,6 +126,7 @@ public class GameStateVariableManager : Singleton<GameStateVariableManager> {
     public void LoadDataFromSave (GameStateManagerSaveData data) {
         _gameStateVariables = data.gameStateVariables;
         _gameStateCounters = data.gameStateCounters;
+        _started = true;
     }
 }
 

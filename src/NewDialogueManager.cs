@@ -78,15 +78,16 @@ public class NewDialogueManager : MonoBehaviour
 		// out to be invalid.
 		if (_textId != null) _textId.text = dialogueID;
 		
-		_currentDialogue = new Dialogue(dialogueID);
+		Dialogue dialogue = new Dialogue(dialogueID);
 		
-		// When the dialogue is invalid, no state other than _currentDialogue changes and
-		// _inDialogue keeps its previous value.
-		if(_currentDialogue._isValid == false)
+		// When the dialogue is invalid, nothing but the debug label changes: a running dialogue
+		// keeps its dialogue and node, and _inDialogue keeps its previous value.
+		if(dialogue._isValid == false)
 		{
 			Debug.Log("DialogueManager::StartDialogue called with dialogueID " + dialogueID + " but the parsed Dialogue is not valid. Returning.");
 			return false;
 		}
+		_currentDialogue = dialogue;
 
 		_inDialogue = true;
 		// This must come before tracking starts, because StartDialogue reads

@@ -15,6 +15,11 @@ public class TranslationHandler : MonoBehaviour, IEventObserver
         Singleton<EventManager>.Instance.RegisterObserver(this);
     }
 
+    private void OnDestroy()
+    {
+        Singleton<EventManager>.Instance.DeregisterObserver(this);
+    }
+
     /// <summary>
     /// OnEnable runs before Start, so texts are filled on the first enable and again after any
     /// re-enable.

@@ -120,6 +120,12 @@ public class ManagersTests : GameTest
         Assert.True(night.IsPlaying());
         audio.StopBGM();
         Assert.False(night.IsPlaying());
+        audio.PlayBGM("Ward");
+        audio.PauseBGM();
+        audio.PlayBGM("Night");
+        audio.ResumeBGM();
+        Assert.True(night.IsPlaying() && !ward.IsPlaying());
+        audio.StopBGM();
 
         audio.PlayRandomizedVolumeGeneralEffect("Click", 0.2f, 0.4f);
         Assert.True(click.IsPlaying());

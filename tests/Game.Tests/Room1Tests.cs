@@ -54,7 +54,10 @@ public class Room1Tests : GameTest
         Run("click AnswerElement(Clone)[1] ClickAnswer");
         Assert.True(GameObject.Find("SoundMusic").GetComponent<AudioSource>().isPlaying);
         Assert.True(Singleton<GameStateVariableManager>.Instance.GetGameStateVariable(GameStateVariable.scenario4_didGiveWater));
-        Assert.Equal("Done", Screen(Canvas + "NpcMessage/Messages/"));
+        Assert.Equal("Finished", Text(Canvas + "NpcMessage/Messages/DialogueTextElement(Clone)"));
+        Assert.Equal("Chart", Text(Canvas + "NpcMessage/Messages/DialogueButtonElement(Clone)"));
+        Run("click DialogueViewController ReactToLearnedInformation chart");
+        Assert.False(Find<DialogueButtonElement>("DialogueButtonElement(Clone)")._button.enabled);
         Assert.Equal("End", Screen(AnswerText));
         Run("click AnswerElement(Clone) ClickAnswer");
         Assert.False(Manager.IsInDialogue());
@@ -71,6 +74,44 @@ public class Room1Tests : GameTest
         Assert.Contains("no available data json file", Log);
         Assert.False(Singleton<GameManager>.Instance.IsInDialogue());
         Assert.Null(Text(Canvas + "NpcName/Name"));
+    }
+
+    // An observer that keeps its events; on interaction_music it registers _join, registers and
+    // deregisters _drop, then raises endDialogue, as a dialogue ended from an event's callback does.
+    private class Observer : IEventObserver
+    {
+        public readonly System.Collections.Generic.List<GameEvent> _started = new System.Collections.Generic.List<GameEvent>();
+        public Observer _join, _drop;
+
+        public void EventStarted(GameEvent startedEvent)
+        {
+            _started.Add(startedEvent);
+            if (startedEvent == GameEvent.interaction_music && _join != null)
+            {
+                Singleton<EventManager>.Instance.RegisterObserver(_join);
+                Singleton<EventManager>.Instance.RegisterObserver(_drop);
+                Singleton<EventManager>.Instance.DeregisterObserver(_drop);
+                Singleton<EventManager>.Instance.StartEvent(GameEvent.endDialogue);
+            }
+        }
+
+        public void EventEnded(GameEvent endedEvent)
+        {
+        }
+    }
+
+    [Fact]
+    public void AnEventStartedInsideAnotherReachesEveryObserverAndTheQueuedChanges()
+    {
+        Observer join = new Observer(), drop = new Observer(), last = new Observer();
+        Singleton<EventManager>.Instance.RegisterObserver(new Observer { _join = join, _drop = drop });
+        Singleton<EventManager>.Instance.RegisterObserver(last);
+        Singleton<EventManager>.Instance.StartEvent(GameEvent.interaction_music);
+        Assert.Equal(new[] { GameEvent.endDialogue, GameEvent.interaction_music }, last._started);
+
+        Singleton<EventManager>.Instance.StartEvent(GameEvent.interaction_telephone);
+        Assert.Equal(new[] { GameEvent.interaction_telephone }, join._started);
+        Assert.Empty(drop._started);
     }
 
     [Theory]

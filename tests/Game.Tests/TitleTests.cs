@@ -127,6 +127,18 @@ public class TitleTests : GameTest
     }
 
     [Fact]
+    public void GameStateLoadedBeforeItsManagerStartsIsKept()
+    {
+        Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.asdf, 5);
+        GameStateManagerSaveData data = Singleton<GameStateVariableManager>.Instance.GetSaveData();
+
+        Host.Start(_dataPath);
+        Singleton<GameStateVariableManager>.Instance.LoadDataFromSave(data);
+        Run("wait 0.1");
+        Assert.Equal(5, Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.asdf));
+    }
+
+    [Fact]
     public void BackToMainMenuAnnouncesTheSwitchAndLoadsTheMainMenu()
     {
         Singleton<GameManager>.Instance.BackToMainMenu();
