@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -80,7 +81,7 @@ public class Room1Tests : GameTest
     // deregisters _drop, then raises endDialogue, as a dialogue ended from an event's callback does.
     private class Observer : IEventObserver
     {
-        public readonly System.Collections.Generic.List<GameEvent> _started = new System.Collections.Generic.List<GameEvent>();
+        public readonly List<GameEvent> _started = new List<GameEvent>();
         public Observer _join, _drop;
 
         public void EventStarted(GameEvent startedEvent)
