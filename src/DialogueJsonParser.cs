@@ -1059,7 +1059,7 @@ public static class DialogueJsonParser
         }
 
         GameStateVariable variableID;
-        bool stateSelector, enabled;
+        bool variableState, enabled;
 
         JSONNode variableNameNode = dataNode["variableName"];
         if (variableNameNode == null)
@@ -1093,7 +1093,7 @@ public static class DialogueJsonParser
             Debug.Log("DialogueJsonParser::ParseDialogueConnectionConditionGameStateVariable called and did find variableStateNode in json data but its not a bool.");
             return null;
         }
-        stateSelector = variableStateNode.AsBool;
+        variableState = variableStateNode.AsBool;
 
         JSONNode enabledNode = dataNode["enabled"];
         if (enabledNode == null)
@@ -1108,7 +1108,7 @@ public static class DialogueJsonParser
         }
         enabled = enabledNode.AsBool;
 
-        return new DialogueConditionGameStateVariable(variableID, stateSelector, enabled);
+        return new DialogueConditionGameStateVariable(variableID, variableState, enabled);
     }
 
     /// <summary>
@@ -1129,7 +1129,7 @@ public static class DialogueJsonParser
             return null;
         }
 
-        GameStateCounter variableID;
+        GameStateCounter counterID;
         GSCConditionType comparisonType;
         int comparisonValue;
         bool enabled;
@@ -1147,7 +1147,7 @@ public static class DialogueJsonParser
         }
         try
         {
-            variableID = (GameStateCounter)System.Enum.Parse(typeof(GameStateCounter), counterNameNode);
+            counterID = (GameStateCounter)System.Enum.Parse(typeof(GameStateCounter), counterNameNode);
         }
         catch (System.ArgumentException)
         {
@@ -1204,7 +1204,7 @@ public static class DialogueJsonParser
         }
         enabled = enabledNode.AsBool;
 
-        return new DialogueConditionGameStateCounter(variableID, comparisonType, comparisonValue, enabled);
+        return new DialogueConditionGameStateCounter(counterID, comparisonType, comparisonValue, enabled);
     }
 
     /// <summary>
@@ -1289,7 +1289,7 @@ public static class DialogueJsonParser
         }
 
         GameStateVariable variableID;
-        bool stateSelector;
+        bool variableState;
         int startingNode;
 
         JSONNode variableNameNode = dataNode["variableName"];
@@ -1324,7 +1324,7 @@ public static class DialogueJsonParser
             Debug.Log("DialogueJsonParser::ParseDialogueConditionStartingNodeVariable called and did find variableStateNode in json data but its not a bool.");
             return null;
         }
-        stateSelector = variableStateNode.AsBool;
+        variableState = variableStateNode.AsBool;
 
         // startingNode follows the same number rules as nodeID: a quoted value is rejected and a
         // fractional one is truncated.
@@ -1341,7 +1341,7 @@ public static class DialogueJsonParser
         }
         startingNode = startingNodeNode.AsInt;
 
-        return new DialogueConditionStartingNodeVariable(variableID, stateSelector, startingNode);
+        return new DialogueConditionStartingNodeVariable(variableID, variableState, startingNode);
     }
 
     /// <summary>
@@ -1362,7 +1362,7 @@ public static class DialogueJsonParser
             return null;
         }
 
-        GameStateCounter variableID;
+        GameStateCounter counterID;
         GSCConditionType comparisonType;
         int comparisonValue, startingNode;
 
@@ -1379,7 +1379,7 @@ public static class DialogueJsonParser
         }
         try
         {
-            variableID = (GameStateCounter)System.Enum.Parse(typeof(GameStateCounter), counterNameNode);
+            counterID = (GameStateCounter)System.Enum.Parse(typeof(GameStateCounter), counterNameNode);
         }
         catch (System.ArgumentException)
         {
@@ -1421,22 +1421,22 @@ public static class DialogueJsonParser
         }
         comparisonValue = counterValueNode.AsInt;
 
-        // Despite the local's name, this reads startingNode. Starting-node counter conditions have
-        // no enabled field, and this integer becomes the startingNode argument.
-        JSONNode enabledNode = dataNode["startingNode"];
-        if (enabledNode == null)
+        // Starting-node counter conditions have no enabled field; this integer becomes the
+        // startingNode argument.
+        JSONNode startingNodeNode = dataNode["startingNode"];
+        if (startingNodeNode == null)
         {
             Debug.Log("DialogueJsonParser::ParseDialogueConditionStartingNodeCounter called and did not find enabledNode in json data.");
             return null;
         }
-        if (!enabledNode.IsNumber)
+        if (!startingNodeNode.IsNumber)
         {
             Debug.Log("DialogueJsonParser::ParseDialogueConditionStartingNodeCounter called and did find enabledNode in json data but its not a number.");
             return null;
         }
-        startingNode = enabledNode.AsInt;
+        startingNode = startingNodeNode.AsInt;
 
-        return new DialogueConditionStartingNodeCounter(variableID, comparisonType, comparisonValue, startingNode);
+        return new DialogueConditionStartingNodeCounter(counterID, comparisonType, comparisonValue, startingNode);
     }
 
     /// <summary>
