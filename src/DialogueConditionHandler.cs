@@ -22,13 +22,13 @@ public static class DialogueConditionHandler
                 break;
             case DialogueConditionType.gameStateCounter:
                 DialogueConditionGameStateCounter castGSCCondition = (DialogueConditionGameStateCounter)condition;
-                int conditionSetCount = GameStateVariableManager.Instance.GetGameStateCounter(castGSCCondition._gameStateCounter);
+                int counterValue = GameStateVariableManager.Instance.GetGameStateCounter(castGSCCondition._gameStateCounter);
                 switch (castGSCCondition._gscConditionType)
                 {
                     case GSCConditionType.equal:
                         // Example: with a threshold of 3, equal matches only when the counter is
                         // exactly 3.
-                        if (castGSCCondition._conditionThreshold == conditionSetCount)
+                        if (castGSCCondition._conditionThreshold == counterValue)
                         {
                             return true;
                         }
@@ -36,7 +36,7 @@ public static class DialogueConditionHandler
                     case GSCConditionType.maximum:
                         // As for starting nodes, maximum is met when the counter is at or below the
                         // threshold. For example, a threshold of 3 matches counters of 3 and less.
-                        if (castGSCCondition._conditionThreshold >= conditionSetCount)
+                        if (castGSCCondition._conditionThreshold >= counterValue)
                         {
                             return true;
                         }
@@ -44,7 +44,7 @@ public static class DialogueConditionHandler
                     case GSCConditionType.minimum:
                         // Minimum is met when the counter is at or above the threshold. For
                         // example, a threshold of 3 matches counters of 3, 4 and more.
-                        if (castGSCCondition._conditionThreshold <= conditionSetCount)
+                        if (castGSCCondition._conditionThreshold <= counterValue)
                         {
                             return true;
                         }
