@@ -25,7 +25,7 @@ public class GameManager : Singleton<GameManager>
     public void LoadTranslations ()
     {
         _translations.Clear();         // clear existing old translations
-        TextAsset jsonAsset = (TextAsset) Resources.Load<TextAsset>(FilePathHelper.GetTranslationFilePath());
+        TextAsset jsonAsset = Resources.Load<TextAsset>(FilePathHelper.GetTranslationFilePath());
         if (jsonAsset == null)
         {
             Debug.Log("GameManager::UpdateLabelsAndTexts called and got 0 language Json asset.");
@@ -50,8 +50,7 @@ public class GameManager : Singleton<GameManager>
                 Debug.Log("Value: " + translation.GetValue());
                 if(string.Equals(translation.GetLanguageKey(), Singleton<LanguageManager>.Instance.GetCurrentLanguageKey()))
                 {
-                    string value = translation.GetValue();
-                    _translations[translationKey] = value;
+                    _translations[translationKey] = translation.GetValue();
                 }
             }
         }
@@ -89,9 +88,9 @@ public class GameManager : Singleton<GameManager>
         LoadGame();
     }
 
-    public void SetIsInDialogue (bool b)
+    public void SetIsInDialogue (bool isInDialogue)
     {
-        _isInDialogue = b;
+        _isInDialogue = isInDialogue;
     }
 
     public bool IsInDialogue ()

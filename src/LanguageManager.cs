@@ -33,7 +33,7 @@ public class LanguageManager : Singleton<LanguageManager>
     /// </summary>
     public void Initialize ()
     {
-        TextAsset jsonAsset = (TextAsset)  Resources.Load<TextAsset>(FilePathHelper.GetLanguageDataPath());
+        TextAsset jsonAsset = Resources.Load<TextAsset>(FilePathHelper.GetLanguageDataPath());
         if (jsonAsset == null)
         {
             Debug.Log("LanguageManager::cTor tried to load language data but no available data json file at expected location.");
