@@ -17,8 +17,7 @@ public abstract class ViewController : MonoBehaviour, IEventObserver
     /// </summary>
     protected virtual void Start()
     {
-        EventManager m_eventManager = Singleton<EventManager>.Instance;
-        m_eventManager.RegisterObserver(this);
+        Singleton<EventManager>.Instance.RegisterObserver(this);
     }
 
     // Update is called once per frame
@@ -32,8 +31,7 @@ public abstract class ViewController : MonoBehaviour, IEventObserver
         if (startedEvent == GameEvent.settings_languageChanged) {
             UpdateLabelsAndTexts();
         } else if (startedEvent == GameEvent.gameManagement_sceneAboutToSwitch) {
-            EventManager m_eventManager = Singleton<EventManager>.Instance;
-            m_eventManager.DeregisterObserver (this);
+            Singleton<EventManager>.Instance.DeregisterObserver (this);
         }
     }
 
