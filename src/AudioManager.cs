@@ -52,7 +52,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void PlayBGM(string audioName)
     {
-        bool result = false;
+        bool found = false;
         // Every other playing track is stopped so at most one bgm runs. All tracks sharing the
         // name are played.
         foreach (AudioTrack bgm in _bgms)
@@ -62,7 +62,7 @@ public class AudioManager : Singleton<AudioManager>
                 // If this track is already playing or paused, Play only logs. A paused one needs
                 // ResumeBGM.
                 bgm.Play();
-                result = true;
+                found = true;
             }
             else
             {
@@ -73,7 +73,7 @@ public class AudioManager : Singleton<AudioManager>
                 }
             }
         }
-        if (!result)
+        if (!found)
         {
             Debug.Log("AudioManager::PlayBGM called with parameter " + audioName + " but could not find bgm with the name in the list.");
         }
@@ -81,7 +81,7 @@ public class AudioManager : Singleton<AudioManager>
 
     public void PlayBGM(string audioName, float volumeScale)
     {
-        bool result = false;
+        bool found = false;
         foreach (AudioTrack bgm in _bgms)
         {
             if (bgm.GetName().Equals(audioName))
@@ -89,7 +89,7 @@ public class AudioManager : Singleton<AudioManager>
                 // The volume is applied, clamped to 0..1, even when Play then declines to start.
                 bgm.SetVolume(volumeScale);
                 bgm.Play();
-                result = true;
+                found = true;
             }
             else
             {
@@ -99,7 +99,7 @@ public class AudioManager : Singleton<AudioManager>
                 }
             }
         }
-        if (!result)
+        if (!found)
         {
             Debug.Log("AudioManager::PlayBGM called with parameter " + audioName + " but could not find bgm with the name in the list.");
         }
