@@ -282,8 +282,8 @@ public static class DialogueJsonParser
                 continue;
             }
 
-            LanguageData parsedNameType = new LanguageData(language, content);
-            parsedNames.Add(parsedNameType);
+            LanguageData parsedName = new LanguageData(language, content);
+            parsedNames.Add(parsedName);
         }
         if (parsedNames.Count == 0)
         {
@@ -594,8 +594,8 @@ public static class DialogueJsonParser
                 continue;
             }
 
-            LanguageData parsedLanguageDataType = new LanguageData(language, content);
-            buttonTexts.Add(parsedLanguageDataType);
+            LanguageData parsedButtonText = new LanguageData(language, content);
+            buttonTexts.Add(parsedButtonText);
         }
         if (buttonTexts.Count == 0)
         {
