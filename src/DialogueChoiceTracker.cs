@@ -99,16 +99,16 @@ public class DialogueChoiceTracker
     /// <summary>
     /// The argument is used directly as a file path.
     /// </summary>
-    public void SuccessfullySavedTrackedDialogues(string fileHash)
+    public void SuccessfullySavedTrackedDialogues(string filePath)
     {
         //if file has saved properly, delete dialogue file
-        if (File.Exists(fileHash))
+        if (File.Exists(filePath))
         {
-            File.Delete(fileHash);
+            File.Delete(filePath);
         }
         else
         {
-            Debug.Log("DialogueChoiceTracker::SucessfullySavedTrackedDialogues() Cannot delete file " + fileHash + "because it does not exist");
+            Debug.Log("DialogueChoiceTracker::SucessfullySavedTrackedDialogues() Cannot delete file " + filePath + "because it does not exist");
             return;
         }
     }
