@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Base behaviour for a scenario. It keeps the patient's vital signs and reacts to game events by
 /// moving the shared scenario_state counter between states. The counter is the single source of
-/// truth, and the field al only mirrors it once per frame.
+/// truth, and the field _scenarioState only mirrors it once per frame.
 /// </summary>
 public class Scenario : MonoBehaviour, IEventObserver  // rather then referencing Scenario_XX everywhere we could have a base scenario class (which we do) and just overwrite its functions. We only need to references the Scenario_XX when scenarios are switched
 {
@@ -57,7 +57,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     /// to one frame after any SetGameStateCounter call, so the vitals picked by
     /// RefreshScenarioState lag as well.
     /// </summary>
-    protected int al; // alias scenario state
+    protected int _scenarioState;
 
     protected bool _running = true;
 
@@ -95,7 +95,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
 
     public int GetScenarioState()
     {
-        return al;
+        return _scenarioState;
     }
 
     public Animator GetBedAnimator()
@@ -151,17 +151,17 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     }
 
     /// <summary>
-    /// Sets the vitals and the single doctor call for the mirrored state al. The call list is
-    /// always cleared first, so any state without a case has no call offered. The default case also
-    /// leaves the vitals as they were, so states such as 20, 25 or 28 keep the last values that
-    /// were set.
+    /// Sets the vitals and the single doctor call for the mirrored state _scenarioState. The call
+    /// list is always cleared first, so any state without a case has no call offered. The default
+    /// case also leaves the vitals as they were, so states such as 20, 25 or 28 keep the last values
+    /// that were set.
     /// </summary>
     public void RefreshScenarioState()
     {
         _phoneManager.ClearAvailableCalls();
         // States 1 and 4 share identical vitals and the same call. The difference between them
         // matters only for the paths that leave them.
-        switch (al)
+        switch (_scenarioState)
         {
             default: break;
             case 1:  // jones_call_01 ~~ heard voice talks audible moaning, hands/feet are very cold
@@ -292,9 +292,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     {
         // The vitals are refreshed only when the value changes, so a state that is set and then
         // reset to the same value within one frame never calls RefreshScenarioState.
-        if (al != Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state))
+        if (_scenarioState != Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state))
         {
-            al = Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state);
+            _scenarioState = Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state);
             RefreshScenarioState();
         }
         // In play-once mode the talk button is shown only while a non-empty current dialogue
@@ -378,7 +378,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     }
 
     /// <summary>
-    /// Writes only the shared counter. The al field and the vitals follow on the next Update.
+    /// Writes only the shared counter. The _scenarioState field and the vitals follow on the next
+    /// Update.
     /// </summary>
     public virtual void ChangeScenarioState(int state)
     {
@@ -673,8 +674,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             }
         }
         // The message shown comes from the state counter. The tablet value, however, comes from
-        // _pulse, which follows al and therefore the state as it was at the last Update; a state
-        // without a case sets _pulse to the 120 that its message shows.
+        // _pulse, which follows _scenarioState and therefore the state as it was at the last Update;
+        // a state without a case sets _pulse to the 120 that its message shows.
         if (startedEvent == GameEvent.patientInterface_checkPulse)
         {
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
@@ -835,8 +836,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
                 _scenarioManager.DisplayInformation("Blood glucose = 10 mmol/L");
                 _bloodGlucose = "10";
             }
-            // A listed state sends the value RefreshScenarioState set for al; a state without a case
-            // above sets _bloodGlucose to the 10 that its message shows.
+            // A listed state sends the value RefreshScenarioState set for _scenarioState; a state
+            // without a case above sets _bloodGlucose to the 10 that its message shows.
             _assessmentInterface.PutAvailableForType(AssessmentType.bloodGlucose, (_bloodGlucose ?? ""));
             return;
         }

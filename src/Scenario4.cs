@@ -10,11 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Scenario4 : Scenario
 {
-    /// <summary>
-    /// The local copy of the counter is the base class's al, so GetScenarioState(), which
-    /// TransitionManager and MainTabletInterface read, returns the state applied here.
-    /// </summary>
-    private int _scenarioState { get { return al; } set { al = value; } }
 
     public GameObject _objectCharacterPatient;
     public AssessmentInterface _assessmentInterface;
