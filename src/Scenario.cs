@@ -347,15 +347,12 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
                     // null here.
                     Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 6);
 
-                    Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+                    Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
                     _scenarioManager.StartDialogue("jones_patient_06", myTransform, 0); // jones_patient_06 ~~ EMERGENCY STATE PATIENT TALK
 
-                    AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                    audio.Stop();
-                    AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-                    audio2.Play();
-                    AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                    audio3.Stop();
+                    GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                    GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Play();
+                    GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
                 }
             }
            
@@ -406,12 +403,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             // Check if he's in state 3 (jones_patient_state_3) : constantly moaning ~~ 06042023
             if(Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
-                AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                audio2.Stop();
-                AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-                audio3.Stop();
-                AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                audio.Stop();
+                GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
                 _animatorPatient.SetTrigger("overdose");
                 // The patient moves to the overdose state 7. The poisoning timer starts counting
                 // from the next frame.
@@ -450,24 +444,18 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == (4) || (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == (1)))
             {
                 Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 3);
-                AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                audio2.Stop();
-                AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-                audio.Play();
-                AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                audio3.Play();
+                GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+                GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
                 _animatorPatient.SetTrigger("unaffectedSide");
                 return;
             }
 
             // Any other state also moves to 3, but with the reliefed_onBack pose.
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 3);
-            AudioSource audio4 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio4.Stop();
-            AudioSource audio5 = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio5.Play();
-            AudioSource audio6 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio6.Play();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             _animatorPatient.SetTrigger("reliefed_onBack");
             return;
 
@@ -478,10 +466,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // return, so the remaining event checks are still evaluated.
         if (startedEvent == GameEvent.patientInteraction_naloxon)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio.Play();
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio2.Play();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 25);
             
         }
@@ -490,10 +476,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInteraction_morphine20mg)
         {
             _scenarioManager.DisplayInformation("You gave 20mg of morphine to the patient");
-            AudioSource audio4 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio4.Stop();
-            AudioSource audio5 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio5.Stop();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
             
             _animatorPatient.SetTrigger("overdose");
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 7);
@@ -503,9 +487,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // Toggles the music. The radio click plays on both switching on and switching off.
         if (startedEvent == GameEvent.interaction_music)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMusic")).GetComponent("AudioSource");
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundRadioSwitch")).GetComponent("AudioSource");
-            audio2.Play();
+            AudioSource audio = GameObject.Find("SoundMusic").GetComponent<AudioSource>();
+            GameObject.Find("SoundRadioSwitch").GetComponent<AudioSource>().Play();
             if (audio.isPlaying) { audio.Stop();}
             else { audio.Play(); }
           
@@ -518,14 +501,10 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             _scenarioManager.DisplayInformation("You changed the patient's bed rest");
             Singleton<EventManager>.Instance.StartEvent(GameEvent.disable_patientInterface_changeBedRestA);
             Singleton<EventManager>.Instance.EndEvent(GameEvent.disable_patientInterface_changeBedRestA);
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio.Stop();
-            AudioSource audio1 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio1.Stop();
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio2.Play();
-            AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio3.Play();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             _animatorPatient.SetTrigger("unaffectedSide");
             // From state 3 the patient goes to 21, and from state 6 to 22, with CheckState in both
             // cases. Every other state falls back to 2.
@@ -552,16 +531,13 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInterface_changeBedRestB)
         {
             _scenarioManager.DisplayInformation("You changed the patient's bed rest");
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio.Stop();
-            AudioSource audio1 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio1.Play();
-            AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio3.Stop();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
             _animatorPatient.SetTrigger("affectedSide");
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 5);   // MrJones_Patient_04
 
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
             _scenarioManager.StartDialogue("jones_patient_05", myTransform, 0); // jones_patient_05 ~~ blood vessels on my legs and arms  ~~06042023
 
             
@@ -718,7 +694,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInterface_talk)
         {
             UnityEngine.Debug.Log("Talking to Patient");
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
 
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -936,10 +912,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // naloxone 0.8 mg on the tablet.
         if (startedEvent == GameEvent.interaction_telephone)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundPhone")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundPhone").GetComponent<AudioSource>().Play();
 
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialogueTelephone")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialogueTelephone").transform;
             // Checks if Mr. Jones is already in the Serious state ~~06042023
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -978,7 +953,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
 
         if (startedEvent == GameEvent.interaction_experiencedNurse)
         {
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialogueNurse")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialogueNurse").transform;
             //Check for the actual scenario state and start a dialogue accordingly
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -1019,8 +994,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // Only moves the player. The state and the timers are left unchanged.
         if (startedEvent == GameEvent.interaction_doorNursingRoom)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundDoor")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _scenarioManager.TeleportPlayerToNursingRoom();
             return;
         }
@@ -1029,8 +1003,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // the state to 1. Later entries only move the player and keep the state.
         if (startedEvent == GameEvent.interaction_doorPatientRoom)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundDoor")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
 
 
             if (!_startedScenario)
