@@ -826,7 +826,7 @@ public class Scenario2 : Scenario
             Debug.Log("Talking to Relative");
             // Looked up by name on each talk. A scene object with this exact name must exist or
             // this throws.
-            Transform anchorDialoguePatient = (Transform)GameObject.Find("AnchorDialoguePatient").GetComponent("Transform");
+            Transform anchorDialoguePatient = GameObject.Find("AnchorDialoguePatient").transform;
             // The relative's dialogue plays only in relative states 1 and 2. Otherwise the talk is
             // logged with no dialogue.
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario2_relativeState) == 1
@@ -838,14 +838,14 @@ public class Scenario2 : Scenario
         }
         else if (startedEvent == GameEvent.interaction_doorNursingRoom || startedEvent == GameEvent.goToNurseRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.station;
             _scenarioManager.TeleportPlayerToNursingRoom();
         }
         else if (startedEvent == GameEvent.interaction_doorPatientRoom || startedEvent == GameEvent.goToPatientRoom)
         {
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Moved to patient room");
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.patient;
             _scenarioManager.TeleportPlayerToMrJonesRoom();
             // The first entry into the patient room starts the run. Later entries only teleport
@@ -1168,14 +1168,14 @@ public class Scenario2 : Scenario
     public void ActivateRelativeCallStart()
     {
         _objectRelativeCallCoordinator.SetActive(true);
-        ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+        GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
         _scenarioManager.StartDialogue("margrethe_10", _objectRelativeCallCoordinatorDialogueAnchor.transform, 0);
     }
 
     public void AcceptRelativeCall()
     {
         _objectRelativeCallCoordinator.SetActive(false);
-        ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+        GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
         // Uses the patient room phone anchor and mode 1, unlike the other dialogues here, which
         // use mode 0.
         _scenarioManager.StartDialogue("margrethe_11", _patientRoomPhoneAnchor.transform, 1);
@@ -1187,7 +1187,7 @@ public class Scenario2 : Scenario
         if (_objectRelativeCallCoordinator.activeSelf)
         {
             _objectRelativeCallCoordinator.SetActive(false);
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
         }
     }
 

@@ -959,7 +959,7 @@ public class Scenario3 : Scenario
             Debug.Log("Talking to Anna");
             // The dialogue anchor is looked up by object name on every use, so the scene must
             // contain an object named exactly "AnchorDialogueNurse".
-            Transform anchor = (Transform)GameObject.Find("AnchorDialogueNurse").GetComponent("Transform");
+            Transform anchor = GameObject.Find("AnchorDialogueNurse").transform;
             _scenarioManager.StartDialogue("smith_11", anchor);
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Started talking with Anna");
         }
@@ -979,7 +979,7 @@ public class Scenario3 : Scenario
         else if (startedEvent == GameEvent.patientInterface_talk)
         {
             Debug.Log("Talking to Patient");
-            Transform anchor = (Transform)GameObject.Find("AnchorDialoguePatient").GetComponent("Transform");
+            Transform anchor = GameObject.Find("AnchorDialoguePatient").transform;
             // Talk states give smith_02, then smith_08, then smith_09. From the fourth talk on,
             // smith_28 plays and the talk button is hidden.
             if (_patientTalkState == 0)
@@ -1006,14 +1006,14 @@ public class Scenario3 : Scenario
         }
         else if (startedEvent == GameEvent.interaction_doorNursingRoom || startedEvent == GameEvent.goToNurseRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.station;
             _scenarioManager.TeleportPlayerToNursingRoom();
             Singleton<TrackingManager>.Instance.AddAction(_scenarioManager.GetHour(), _scenarioManager.GetMinute(), _scenarioManager.GetSecond(), "Moved to nurse room");
         }
         else if (startedEvent == GameEvent.interaction_doorPatientRoom || startedEvent == GameEvent.goToPatientRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.patient;
             _scenarioManager.TeleportPlayerToMrJonesRoom();
             // The first entry into the patient room starts the scenario timers and reapplies the
@@ -1045,7 +1045,7 @@ public class Scenario3 : Scenario
         }
         else if (startedEvent == GameEvent.startScenario)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent("AudioSource")).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _scenarioManager.TeleportPlayerToNursingRoom();
         }
         else if (startedEvent == GameEvent.scenario3_finishedInfusion)

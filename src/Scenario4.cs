@@ -758,7 +758,7 @@ public class Scenario4 : Scenario
         // an AudioSource.
         if (startedEvent == GameEvent.interaction_doorNursingRoom || startedEvent == GameEvent.goToNurseRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent(typeof(AudioSource))).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.station;
             foreach (AudioSource pA in _patientAudios)
             {
@@ -771,7 +771,7 @@ public class Scenario4 : Scenario
         }
         else if (startedEvent == GameEvent.interaction_doorPatientRoom || startedEvent == GameEvent.goToPatientRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent(typeof(AudioSource))).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
 
             TrackingManager.Instance.AddAction(_scenarioManager.GetHour(),_scenarioManager.GetMinute(),_scenarioManager.GetSecond(),"Went to patient room");
             

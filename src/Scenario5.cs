@@ -1195,7 +1195,7 @@ public class Scenario5 : Scenario
         else if (startedEvent == GameEvent.scenario3_talkToAnna)
         {
             Debug.Log("Talking to Anna");
-            Transform anchor = (Transform)GameObject.Find("AnchorDialogueNurse").GetComponent("Transform");
+            Transform anchor = GameObject.Find("AnchorDialogueNurse").transform;
 
             if (_lastScenarioState == (int)Scenario5State.state0)
             {
@@ -1287,7 +1287,7 @@ public class Scenario5 : Scenario
         else if (startedEvent == GameEvent.patientInterface_talk)
         {
             Debug.Log("Talking to Patient");
-            Transform anchor = (Transform)GameObject.Find("AnchorDialoguePatient").GetComponent("Transform");
+            Transform anchor = GameObject.Find("AnchorDialoguePatient").transform;
 
             if (_lastScenarioState == (int)Scenario5State.state0)
             {
