@@ -31,8 +31,6 @@ public class TransitionManager : Singleton<TransitionManager>
     /// </summary>
     public void FetchLinks()
     {
-        GameObject canvas = GameObject.Find("TransitionCanvas");
-
         GameObject image = GameObject.Find("TransitionImage");
 
         if (image == null)
@@ -41,7 +39,7 @@ public class TransitionManager : Singleton<TransitionManager>
         }
         else
         {
-            _transitionImage = (Image)image.GetComponent("Image");
+            _transitionImage = image.GetComponent<Image>();
 
             if (_transitionImage == null)
             {
@@ -112,7 +110,6 @@ public class TransitionManager : Singleton<TransitionManager>
                 // scenario3_vomits, scenario3_vomitsInBag and the five other dialogue-free
                 // scenario-3 and scenario-2 cases still queues a follow-up fade out, so exactly
                 // one extra fade step is appended per completed step that has a handler.
-                this.processes[0].GetDoneAction();
 
                 // Two follow-up durations differ from the usual 2 seconds: an effect gets 2
                 // seconds and hand washing 6 seconds before the fade back in is queued.
@@ -763,8 +760,7 @@ public class TransitionManager : Singleton<TransitionManager>
     /// </summary>
     public void AddProcess(TransitionAction currentAction, float waitTime, TransitionType doneAction, string text = "") {
         Debug.Log("Adding Transition Process");
-        TransitionProcess p = new TransitionProcess(currentAction, waitTime, doneAction, text);
-        this.processes.Add(p);
+        this.processes.Add(new TransitionProcess(currentAction, waitTime, doneAction, text));
     }
 
     /// <summary>
@@ -784,8 +780,7 @@ public class TransitionManager : Singleton<TransitionManager>
     /// actions.
     /// </summary>
     public void SetProcess(TransitionAction currentAction, float waitTime, TransitionType doneAction, string text = "") {
-        TransitionProcess p = new TransitionProcess(currentAction, waitTime, doneAction, text);
         this.processes.Clear();
-        this.processes.Add(p);
+        this.processes.Add(new TransitionProcess(currentAction, waitTime, doneAction, text));
     }
 }
