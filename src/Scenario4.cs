@@ -10,7 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Scenario4 : Scenario
 {
-
     public GameObject _objectCharacterPatient;
     public AssessmentInterface _assessmentInterface;
 
