@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Base behaviour for a scenario. It keeps the patient's vital signs and reacts to game events by
 /// moving the shared scenario_state counter between states. The counter is the single source of
-/// truth, and the field al only mirrors it once per frame.
+/// truth, and the field _scenarioState only mirrors it once per frame.
 /// </summary>
 public class Scenario : MonoBehaviour, IEventObserver  // rather then referencing Scenario_XX everywhere we could have a base scenario class (which we do) and just overwrite its functions. We only need to references the Scenario_XX when scenarios are switched
 {
@@ -57,7 +57,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     /// to one frame after any SetGameStateCounter call, so the vitals picked by
     /// RefreshScenarioState lag as well.
     /// </summary>
-    protected int al; // alias scenario state
+    protected int _scenarioState;
 
     protected bool _running = true;
 
@@ -95,7 +95,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
 
     public int GetScenarioState()
     {
-        return al;
+        return _scenarioState;
     }
 
     public Animator GetBedAnimator()
@@ -151,17 +151,17 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     }
 
     /// <summary>
-    /// Sets the vitals and the single doctor call for the mirrored state al. The call list is
-    /// always cleared first, so any state without a case has no call offered. The default case also
-    /// leaves the vitals as they were, so states such as 20, 25 or 28 keep the last values that
-    /// were set.
+    /// Sets the vitals and the single doctor call for the mirrored state _scenarioState. The call
+    /// list is always cleared first, so any state without a case has no call offered. The default
+    /// case also leaves the vitals as they were, so states such as 20, 25 or 28 keep the last values
+    /// that were set.
     /// </summary>
     public void RefreshScenarioState()
     {
         _phoneManager.ClearAvailableCalls();
         // States 1 and 4 share identical vitals and the same call. The difference between them
         // matters only for the paths that leave them.
-        switch (al)
+        switch (_scenarioState)
         {
             default: break;
             case 1:  // jones_call_01 ~~ heard voice talks audible moaning, hands/feet are very cold
@@ -292,9 +292,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     {
         // The vitals are refreshed only when the value changes, so a state that is set and then
         // reset to the same value within one frame never calls RefreshScenarioState.
-        if (al != Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state))
+        if (_scenarioState != Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state))
         {
-            al = Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state);
+            _scenarioState = Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state);
             RefreshScenarioState();
         }
         // In play-once mode the talk button is shown only while a non-empty current dialogue
@@ -347,15 +347,12 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
                     // null here.
                     Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 6);
 
-                    Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+                    Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
                     _scenarioManager.StartDialogue("jones_patient_06", myTransform, 0); // jones_patient_06 ~~ EMERGENCY STATE PATIENT TALK
 
-                    AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                    audio.Stop();
-                    AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-                    audio2.Play();
-                    AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                    audio3.Stop();
+                    GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                    GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Play();
+                    GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
                 }
             }
            
@@ -378,7 +375,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
     }
 
     /// <summary>
-    /// Writes only the shared counter. The al field and the vitals follow on the next Update.
+    /// Writes only the shared counter. The _scenarioState field and the vitals follow on the next
+    /// Update.
     /// </summary>
     public virtual void ChangeScenarioState(int state)
     {
@@ -405,12 +403,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             // Check if he's in state 3 (jones_patient_state_3) : constantly moaning ~~ 06042023
             if(Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
-                AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                audio2.Stop();
-                AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-                audio3.Stop();
-                AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                audio.Stop();
+                GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
                 _animatorPatient.SetTrigger("overdose");
                 // The patient moves to the overdose state 7. The poisoning timer starts counting
                 // from the next frame.
@@ -449,24 +444,18 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == (4) || (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == (1)))
             {
                 Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 3);
-                AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-                audio2.Stop();
-                AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-                audio.Play();
-                AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-                audio3.Play();
+                GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+                GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+                GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
                 _animatorPatient.SetTrigger("unaffectedSide");
                 return;
             }
 
             // Any other state also moves to 3, but with the reliefed_onBack pose.
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 3);
-            AudioSource audio4 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio4.Stop();
-            AudioSource audio5 = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio5.Play();
-            AudioSource audio6 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio6.Play();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             _animatorPatient.SetTrigger("reliefed_onBack");
             return;
 
@@ -477,10 +466,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // return, so the remaining event checks are still evaluated.
         if (startedEvent == GameEvent.patientInteraction_naloxon)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio.Play();
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio2.Play();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 25);
             
         }
@@ -489,10 +476,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInteraction_morphine20mg)
         {
             _scenarioManager.DisplayInformation("You gave 20mg of morphine to the patient");
-            AudioSource audio4 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio4.Stop();
-            AudioSource audio5 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio5.Stop();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
             
             _animatorPatient.SetTrigger("overdose");
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 7);
@@ -502,9 +487,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // Toggles the music. The radio click plays on both switching on and switching off.
         if (startedEvent == GameEvent.interaction_music)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMusic")).GetComponent("AudioSource");
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundRadioSwitch")).GetComponent("AudioSource");
-            audio2.Play();
+            AudioSource audio = GameObject.Find("SoundMusic").GetComponent<AudioSource>();
+            GameObject.Find("SoundRadioSwitch").GetComponent<AudioSource>().Play();
             if (audio.isPlaying) { audio.Stop();}
             else { audio.Play(); }
           
@@ -517,14 +501,10 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             _scenarioManager.DisplayInformation("You changed the patient's bed rest");
             Singleton<EventManager>.Instance.StartEvent(GameEvent.disable_patientInterface_changeBedRestA);
             Singleton<EventManager>.Instance.EndEvent(GameEvent.disable_patientInterface_changeBedRestA);
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio.Stop();
-            AudioSource audio1 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio1.Stop();
-            AudioSource audio2 = (AudioSource)((GameObject)GameObject.Find("SoundRelieve")).GetComponent("AudioSource");
-            audio2.Play();
-            AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio3.Play();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundRelieve").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Play();
             _animatorPatient.SetTrigger("unaffectedSide");
             // From state 3 the patient goes to 21, and from state 6 to 22, with CheckState in both
             // cases. Every other state falls back to 2.
@@ -551,16 +531,13 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInterface_changeBedRestB)
         {
             _scenarioManager.DisplayInformation("You changed the patient's bed rest");
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundMoaning")).GetComponent("AudioSource");
-            audio.Stop();
-            AudioSource audio1 = (AudioSource)((GameObject)GameObject.Find("SoundMoaning2")).GetComponent("AudioSource");
-            audio1.Play();
-            AudioSource audio3 = (AudioSource)((GameObject)GameObject.Find("SoundBreath")).GetComponent("AudioSource");
-            audio3.Stop();
+            GameObject.Find("SoundMoaning").GetComponent<AudioSource>().Stop();
+            GameObject.Find("SoundMoaning2").GetComponent<AudioSource>().Play();
+            GameObject.Find("SoundBreath").GetComponent<AudioSource>().Stop();
             _animatorPatient.SetTrigger("affectedSide");
             Singleton<GameStateVariableManager>.Instance.SetGameStateCounter(GameStateCounter.scenario_state, 5);   // MrJones_Patient_04
 
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
             _scenarioManager.StartDialogue("jones_patient_05", myTransform, 0); // jones_patient_05 ~~ blood vessels on my legs and arms  ~~06042023
 
             
@@ -673,8 +650,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
             }
         }
         // The message shown comes from the state counter. The tablet value, however, comes from
-        // _pulse, which follows al and therefore the state as it was at the last Update; a state
-        // without a case sets _pulse to the 120 that its message shows.
+        // _pulse, which follows _scenarioState and therefore the state as it was at the last Update;
+        // a state without a case sets _pulse to the 120 that its message shows.
         if (startedEvent == GameEvent.patientInterface_checkPulse)
         {
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
@@ -717,7 +694,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         if (startedEvent == GameEvent.patientInterface_talk)
         {
             UnityEngine.Debug.Log("Talking to Patient");
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialoguePatient")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialoguePatient").transform;
 
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -835,8 +812,8 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
                 _scenarioManager.DisplayInformation("Blood glucose = 10 mmol/L");
                 _bloodGlucose = "10";
             }
-            // A listed state sends the value RefreshScenarioState set for al; a state without a case
-            // above sets _bloodGlucose to the 10 that its message shows.
+            // A listed state sends the value RefreshScenarioState set for _scenarioState; a state
+            // without a case above sets _bloodGlucose to the 10 that its message shows.
             _assessmentInterface.PutAvailableForType(AssessmentType.bloodGlucose, (_bloodGlucose ?? ""));
             return;
         }
@@ -935,10 +912,9 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // naloxone 0.8 mg on the tablet.
         if (startedEvent == GameEvent.interaction_telephone)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundPhone")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundPhone").GetComponent<AudioSource>().Play();
 
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialogueTelephone")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialogueTelephone").transform;
             // Checks if Mr. Jones is already in the Serious state ~~06042023
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -977,7 +953,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
 
         if (startedEvent == GameEvent.interaction_experiencedNurse)
         {
-            Transform myTransform = (Transform)((GameObject)GameObject.Find("AnchorDialogueNurse")).GetComponent("Transform");
+            Transform myTransform = GameObject.Find("AnchorDialogueNurse").transform;
             //Check for the actual scenario state and start a dialogue accordingly
             if (Singleton<GameStateVariableManager>.Instance.GetGameStateCounter(GameStateCounter.scenario_state) == 3)
             {
@@ -1018,8 +994,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // Only moves the player. The state and the timers are left unchanged.
         if (startedEvent == GameEvent.interaction_doorNursingRoom)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundDoor")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _scenarioManager.TeleportPlayerToNursingRoom();
             return;
         }
@@ -1028,8 +1003,7 @@ public class Scenario : MonoBehaviour, IEventObserver  // rather then referencin
         // the state to 1. Later entries only move the player and keep the state.
         if (startedEvent == GameEvent.interaction_doorPatientRoom)
         {
-            AudioSource audio = (AudioSource)((GameObject)GameObject.Find("SoundDoor")).GetComponent("AudioSource");
-            audio.Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
 
 
             if (!_startedScenario)

@@ -10,12 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Scenario4 : Scenario
 {
-    /// <summary>
-    /// The local copy of the counter is the base class's al, so GetScenarioState(), which
-    /// TransitionManager and MainTabletInterface read, returns the state applied here.
-    /// </summary>
-    private int _scenarioState { get { return al; } set { al = value; } }
-
     public GameObject _objectCharacterPatient;
     public AssessmentInterface _assessmentInterface;
 
@@ -763,7 +757,7 @@ public class Scenario4 : Scenario
         // an AudioSource.
         if (startedEvent == GameEvent.interaction_doorNursingRoom || startedEvent == GameEvent.goToNurseRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent(typeof(AudioSource))).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
             _playerLocationType = PlayerLocationType.station;
             foreach (AudioSource pA in _patientAudios)
             {
@@ -776,7 +770,7 @@ public class Scenario4 : Scenario
         }
         else if (startedEvent == GameEvent.interaction_doorPatientRoom || startedEvent == GameEvent.goToPatientRoom)
         {
-            ((AudioSource)GameObject.Find("SoundDoor").GetComponent(typeof(AudioSource))).Play();
+            GameObject.Find("SoundDoor").GetComponent<AudioSource>().Play();
 
             TrackingManager.Instance.AddAction(_scenarioManager.GetHour(),_scenarioManager.GetMinute(),_scenarioManager.GetSecond(),"Went to patient room");
             
