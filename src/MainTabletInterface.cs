@@ -53,7 +53,7 @@ public class MainTabletInterface : MonoBehaviour
     /// </summary>
     public void AddRemoteActionItem(RemoteAction action)
     {
-        GameObject genItem = Instantiate((GameObject) Resources.Load("RemoteActionItem"));
+        GameObject genItem = Instantiate(Resources.Load<GameObject>("RemoteActionItem"));
         RemoteActionItem item = genItem.GetComponent<RemoteActionItem>();
         item.SetRemoteAction(action);
         item.SetController(this);
@@ -69,7 +69,7 @@ public class MainTabletInterface : MonoBehaviour
     
     public void AddMedItem(MedType type)
     {
-        GameObject genItem = Instantiate((GameObject) Resources.Load("MedItem"));
+        GameObject genItem = Instantiate(Resources.Load<GameObject>("MedItem"));
         MedItem item = genItem.GetComponent<MedItem>();
         item.SetMedType(type);
         item.SetInterfaceController(this);
@@ -135,7 +135,7 @@ public class MainTabletInterface : MonoBehaviour
         HideAllViews();
         _objectAssessment.SetActive(true);
 
-        ScenarioManager scenarioManager = (ScenarioManager) GameObject.Find("ScenarioManager").GetComponent("ScenarioManager");
+        ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
 
         // The EWS check counts only once all assessments are done. State stenarioState7 sets its
         // own flag, and every other state sets the state-0 flag.
@@ -188,7 +188,7 @@ public class MainTabletInterface : MonoBehaviour
         HideAllViews();
         _ewsInterface.Show();
 
-        ScenarioManager scenarioManager = (ScenarioManager) GameObject.Find("ScenarioManager").GetComponent("ScenarioManager");
+        ScenarioManager scenarioManager = GameObject.Find("ScenarioManager").GetComponent<ScenarioManager>();
 
         // Uses the same completion rule and flags as ShowViewAssessment.
         if (_assessmentInterface.AllAssessmentsDone())
@@ -233,7 +233,7 @@ public class MainTabletInterface : MonoBehaviour
         
         // The prefab path comes from the enum name. For example, MedType.paracetamol loads
         // "Medicine/paracetamol", so renaming an enum member means renaming the prefab too.
-        GameObject medicine = (GameObject) Instantiate(Resources.Load("Medicine/" + type.ToString()));
+        GameObject medicine = Instantiate(Resources.Load<GameObject>("Medicine/" + type.ToString()));
         medicine.transform.position = _medicineSpawnObject.transform.position;
         medicine.transform.eulerAngles = _medicineSpawnObject.transform.eulerAngles;
         _lastMedicineObject = medicine;

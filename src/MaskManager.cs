@@ -33,7 +33,7 @@ public class MaskManager : MonoBehaviour
             TakeOffMask();
         }
         
-        GameObject ropeObject = (GameObject) Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeObject = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         RopeBetweenTwoPoints rope = ropeObject.GetComponent<RopeBetweenTwoPoints>();
         _currentRope = rope;
 

@@ -15,7 +15,7 @@ public class PatientActionInterface : MonoBehaviour
     {
         // Needs a prefab named ActionType under a Resources folder with a PatientActionItem on it;
         // if it is missing, this line throws.
-        var newActionItem = ((GameObject)Instantiate(Resources.Load("ActionType"))).GetComponent<PatientActionItem>();
+        var newActionItem = Instantiate(Resources.Load<GameObject>("ActionType")).GetComponent<PatientActionItem>();
         
         newActionItem.SetActionType(type);
         

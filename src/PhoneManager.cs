@@ -109,7 +109,7 @@ public class PhoneManager : MonoBehaviour
         foreach (var call in _availablePhoneCalls)
         {
             // Loads the "PhoneCallItem" prefab from a Resources folder for every item.
-            var item = (GameObject)Instantiate(Resources.Load("PhoneCallItem"));
+            var item = Instantiate(Resources.Load<GameObject>("PhoneCallItem"));
             var phoneItem = item.GetComponent<PhoneCallItem>();
             phoneItem.SetPhoneManager(this);
             phoneItem.SetPhoneCall(call);
