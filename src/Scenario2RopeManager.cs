@@ -65,7 +65,7 @@ public class Scenario2RopeManager : MonoBehaviour
         }
         // The prefab must sit under a Resources folder with exactly this name. If Load finds
         // nothing, Instantiate receives null and throws, and no tube is created.
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         // The prefab's root must carry RopeBetweenTwoPoints. If it does not, GetComponent returns
         // null and the Initialize call below throws.
         _ropeHumidiferMask = _newRope.GetComponent<RopeBetweenTwoPoints>();
@@ -83,7 +83,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeNormalMask.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeNormalMask = _newRope.GetComponent<RopeBetweenTwoPoints>();
         // This tube shares _objectAnchorOutputO2 with the blender O2 tube. It also shares
         // _objectAnchorNormalMask with the blender mask tube, so moving either anchor moves two
@@ -102,7 +102,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeAirOxyblenderMask.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeAirOxyblenderMask = _newRope.GetComponent<RopeBetweenTwoPoints>();
         // This tube ends on the normal mask's anchor rather than on an anchor of its own.
         _ropeAirOxyblenderMask.Initialize(_objectAnchorAirOxyblenderMask.transform,
@@ -119,7 +119,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeAirOxyblenderO2.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeAirOxyblenderO2 = _newRope.GetComponent<RopeBetweenTwoPoints>();
         // This tube uses the same third, fifth and sixth values as the blender air, normal mask
         // and NIV tubes: 0.12, 1.01 or 1.02, and 0.001. The humidifier, CPAP and catheter tubes
@@ -137,7 +137,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeAirOxyblenderAir.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeAirOxyblenderAir = _newRope.GetComponent<RopeBetweenTwoPoints>();
         _ropeAirOxyblenderAir.Initialize(_objectAnchorAirOxyblenderAir.transform,
                                       _objectAnchorOutputAir.transform,
@@ -153,7 +153,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeNIV.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeNIV = _newRope.GetComponent<RopeBetweenTwoPoints>();
         _ropeNIV.Initialize(_objectAnchorNIVMask.transform,
                                       _objectAnchorNIVDevice.transform,
@@ -169,7 +169,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeCPAP.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeCPAP = _newRope.GetComponent<RopeBetweenTwoPoints>();
         _ropeCPAP.Initialize(_objectAnchorCPAPMask.transform,
                                       _objectAnchorCPAPDevice.transform,
@@ -185,7 +185,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeCatheter.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeCatheter = _newRope.GetComponent<RopeBetweenTwoPoints>();
         // The bed anchor is passed first and the patient anchor second. This is the reverse of the
         // mask tubes, which pass the mask end first.
@@ -203,7 +203,7 @@ public class Scenario2RopeManager : MonoBehaviour
         {
             Destroy(_ropeCatheterHand.gameObject);
         }
-        GameObject _newRope = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject _newRope = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeCatheterHand = _newRope.GetComponent<RopeBetweenTwoPoints>();
         // This is the only tube created with 0.05 as its third value; every other tube passes
         // 0.12.

@@ -74,7 +74,7 @@ public class Scenario3RopeManager : MonoBehaviour
         // The prefab must sit under a Resources folder with this exact name. If it is missing,
         // Instantiate fails before any new rope is created, and the field is left pointing at the
         // rope just queued for destruction.
-        GameObject ropeDrainageObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeDrainageObj = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         // The prefab root must carry RopeBetweenTwoPoints. Otherwise this is null and Initialize
         // throws.
         _ropeDrainage = ropeDrainageObj.GetComponent<RopeBetweenTwoPoints>();
@@ -89,7 +89,7 @@ public class Scenario3RopeManager : MonoBehaviour
         {
             Destroy(_ropeCatheter.gameObject);
         }
-        GameObject ropeCatheterObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeCatheterObj = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeCatheter = ropeCatheterObj.GetComponent<RopeBetweenTwoPoints>();
         _ropeCatheter.Initialize(_objectAnchorCatheterBed.transform, _objectAnchorCatheterPatient.transform, 0.05f, _materialCatheter, 1.3f, 0.01f);
     }
@@ -100,7 +100,7 @@ public class Scenario3RopeManager : MonoBehaviour
         {
             Destroy(_ropeInfusion.gameObject);
         }
-        GameObject ropeInfusionObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeInfusionObj = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeInfusion = ropeInfusionObj.GetComponent<RopeBetweenTwoPoints>();
         _ropeInfusion.Initialize(_objectAnchorInfusionArm.transform, _objectAnchorInfusionBottle.transform, 0.05f, _materialInfusion, 1.3f, 0.01f);
     }
@@ -111,7 +111,7 @@ public class Scenario3RopeManager : MonoBehaviour
         {
             Destroy(_ropeBedsideAlarm.gameObject);
         }
-        GameObject ropeBedsideAlarmObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeBedsideAlarmObj = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeBedsideAlarm = ropeBedsideAlarmObj.GetComponent<RopeBetweenTwoPoints>();
         _ropeBedsideAlarm.Initialize(_objectAnchorBedsideAlarmRemote.transform, _objectAnchorBedsideAlarmStation.transform, 0.05f, _materialBedsideAlarm, 1.3f, 0.01f);
     }
@@ -122,7 +122,7 @@ public class Scenario3RopeManager : MonoBehaviour
         {
             Destroy(_ropeBedRemote.gameObject);
         }
-        GameObject ropeBedRemoteObj = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeBedRemoteObj = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeBedRemote = ropeBedRemoteObj.GetComponent<RopeBetweenTwoPoints>();
         _ropeBedRemote.Initialize(_objectAnchorBedRemoteRemote.transform, _objectAnchorBedRemoteBed.transform, 0.05f, _materialBedRemote, 1.3f, 0.01f);
     }

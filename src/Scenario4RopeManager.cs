@@ -30,8 +30,8 @@ public class Scenario4RopeManager : MonoBehaviour
 
         // Destroy takes effect at the end of the frame, so the old line and this new one coexist
         // briefly. The prefab is loaded by name from a Resources folder; renaming it breaks this
-        // cast.
-        GameObject ropeSpawned = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        // load.
+        GameObject ropeSpawned = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeInfusion = ropeSpawned.GetComponent<RopeBetweenTwoPoints>();
 
         // Arm is passed as the first anchor and bottle as the second, matching the mask call's
@@ -47,7 +47,7 @@ public class Scenario4RopeManager : MonoBehaviour
             Destroy(_ropeMask.gameObject);
         }
 
-        GameObject ropeSpawned = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        GameObject ropeSpawned = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeMask = ropeSpawned.GetComponent<RopeBetweenTwoPoints>();
 
         _ropeMask.Initialize(_objectAnchorMaskEnd.transform, _objectAnchorMaskOxygen.transform, 0.05f, _materialMask, 1.3f, 0.01f);

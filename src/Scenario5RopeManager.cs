@@ -19,8 +19,8 @@ public class Scenario5RopeManager : MonoBehaviour
         }
 
         // The prefab must sit in a Resources folder under this exact name, or Load returns null
-        // and the cast and Instantiate fail.
-        GameObject ropeObject = (GameObject)Instantiate(Resources.Load("RopeBetweenTwoPoints"));
+        // and Instantiate fails.
+        GameObject ropeObject = Instantiate(Resources.Load<GameObject>("RopeBetweenTwoPoints"));
         _ropeBedsideAlarm = ropeObject.GetComponent<RopeBetweenTwoPoints>();
         // The remote is passed as the first anchor and the station as the second.
         _ropeBedsideAlarm.Initialize(_objectAnchorBedsideAlarmRemote.transform, _objectAnchorBedsideAlarmStation.transform, 0.05f, _materialBedsideAlarm, 1.3f, 0.01f);
