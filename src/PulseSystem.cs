@@ -98,10 +98,10 @@ public class PulseSystem : MonoBehaviour
             // The beat interval is 60/pulse seconds, e.g. a pulse of 80 gives 0.75 s. Subtracting
             // instead of zeroing carries the leftover, so the average rate holds despite frame
             // jitter. At most one beat fires per frame.
-            if (_current > (60f / (float)_scenarioManager.GetCurrentScenario().GetPulse()))
+            if (_current > (60f / _scenarioManager.GetCurrentScenario().GetPulse()))
             {
                 Debug.Log("Current: " + _current.ToString() + ", Factor: " + (60 / _scenarioManager.GetCurrentScenario().GetPulse()).ToString());
-                _current -= (60f / (float)_scenarioManager.GetCurrentScenario().GetPulse());
+                _current -= (60f / _scenarioManager.GetCurrentScenario().GetPulse());
                 Debug.Log("Now: " + _current.ToString());
 
                 // When both hands touch, only the left controller vibrates.

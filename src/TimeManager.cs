@@ -36,13 +36,13 @@ public class TimeManager : MonoBehaviour, IEventObserver
 
     private void Awake()
     {
-        GameObject eventManager = GameObject.Find("EventManager");
-        if (eventManager == null) {
+        GameObject eventManagerObject = GameObject.Find("EventManager");
+        if (eventManagerObject == null) {
             Debug.Log("TimeManager::Awake() could not find Event Manager Game Object");
             _eventMgr = null;
         }
         else {
-            _eventMgr = (EventManager)eventManager.GetComponent("EventManager");
+            _eventMgr = eventManagerObject.GetComponent<EventManager>();
             if (_eventMgr == null) {
                 Debug.Log("TimeManager::Awake() could not find EventManager Component.");
             }
@@ -131,9 +131,9 @@ public class TimeManager : MonoBehaviour, IEventObserver
             {
                 // Every observer receives every event id; observers filter by the id returned from
                 // AddTimeStopEvent.
-                foreach (ITimeStopObserver i_timeStopObserver in _timeStopObservers)
+                foreach (ITimeStopObserver observer in _timeStopObservers)
                 {
-                    i_timeStopObserver.TimerTriggered(currentEvent.id);
+                    observer.TimerTriggered(currentEvent.id);
                 }
                 _timeStopEvents.Remove(currentEvent);
             }
