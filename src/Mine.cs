@@ -5,12 +5,12 @@ public class Mine : MonoBehaviour
     public float floatFrequency = 2;
     public float floatAmplitude = 0.2f;
     public GameObject explosionPrefab;
-    private float random;
+    private float phase;
 
     void Awake()
     {
         // A random phase in [0, 2) radians keeps the mines from bobbing in step.
-        random = Random.value * 2f;
+        phase = Random.value * 2f;
     }
 
     public void Update()
@@ -18,7 +18,7 @@ public class Mine : MonoBehaviour
         Vector3 pos = transform.position;
         // Height is set outright, not added. For example, an amplitude of 0.2 keeps y between -0.2
         // and 0.2, whatever height the mine was placed at.
-        pos.y = Mathf.Sin(random + Time.time * floatFrequency) * floatAmplitude;
+        pos.y = Mathf.Sin(phase + Time.time * floatFrequency) * floatAmplitude;
         transform.position = pos;
     }
 
