@@ -17,18 +17,18 @@ public class OxygenHumidifier: WelnoroThrowable
    /// </summary>
    public override void OnDropzoneDrop()
    {
-       foreach (GameObject i in _attachedExtras)
+       foreach (GameObject extra in _attachedExtras)
        {
-           i.SetActive(true);
+           extra.SetActive(true);
        }
        
    }
    
    public override void OnDropzoneLeave()
    {
-       foreach (GameObject i in _attachedExtras)
+       foreach (GameObject extra in _attachedExtras)
        {
-           i.SetActive(false);
+           extra.SetActive(false);
        }
    }
    

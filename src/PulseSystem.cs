@@ -10,7 +10,7 @@ public class PulseSystem : MonoBehaviour
 {
     bool _playerTouchingLeft;
     bool _playerTouchingRight;
-    float _current;
+    float _beatTimer;
     float _time;
     float _speed = 1;
 
@@ -58,7 +58,7 @@ public class PulseSystem : MonoBehaviour
             {
                 // A fresh touch restarts the beat timer, so the first beat comes one full interval
                 // after contact.
-                _current = 0;
+                _beatTimer = 0;
             }
             _playerTouchingLeft = true;
         }
@@ -81,7 +81,7 @@ public class PulseSystem : MonoBehaviour
         {
             if (!_playerTouchingRight)
             {
-                _current = 0;
+                _beatTimer = 0;
             }
             _playerTouchingRight = true;
         }
@@ -92,17 +92,17 @@ public class PulseSystem : MonoBehaviour
 
         if (_playerTouchingLeft || _playerTouchingRight)
         {
-            _current += Time.deltaTime;
+            _beatTimer += Time.deltaTime;
             
 
             // The beat interval is 60/pulse seconds, e.g. a pulse of 80 gives 0.75 s. Subtracting
             // instead of zeroing carries the leftover, so the average rate holds despite frame
             // jitter. At most one beat fires per frame.
-            if (_current > (60f / _scenarioManager.GetCurrentScenario().GetPulse()))
+            if (_beatTimer > (60f / _scenarioManager.GetCurrentScenario().GetPulse()))
             {
-                Debug.Log("Current: " + _current.ToString() + ", Factor: " + (60 / _scenarioManager.GetCurrentScenario().GetPulse()).ToString());
-                _current -= (60f / _scenarioManager.GetCurrentScenario().GetPulse());
-                Debug.Log("Now: " + _current.ToString());
+                Debug.Log("Current: " + _beatTimer.ToString() + ", Factor: " + (60 / _scenarioManager.GetCurrentScenario().GetPulse()).ToString());
+                _beatTimer -= (60f / _scenarioManager.GetCurrentScenario().GetPulse());
+                Debug.Log("Now: " + _beatTimer.ToString());
 
                 // When both hands touch, only the left controller vibrates.
                 if (_playerTouchingLeft)

@@ -51,8 +51,8 @@ public class RemoteAction
         return _isFinished;
     }
 
-    public void SetIsFinished(bool b)
+    public void SetIsFinished(bool isFinished)
     {
-        _isFinished = b;
+        _isFinished = isFinished;
     }
 }
