@@ -1807,7 +1807,7 @@ public class Scenario5 : Scenario
         }
         else if (startedEvent == GameEvent.scenario3_vomitVomitToo)
         {
-            GameObject vomit = (GameObject)Instantiate(Resources.Load("Sounds/Vomit"));
+            GameObject vomit = Instantiate(Resources.Load<GameObject>("Sounds/Vomit"));
             vomit.transform.position = GetPatientAnchor().transform.position;
             Singleton<TransitionManager>.Instance.AddProcess(TransitionAction.fadeIn, 0f, TransitionType.backToTitle);
 

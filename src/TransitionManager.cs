@@ -152,7 +152,7 @@ public class TransitionManager : Singleton<TransitionManager>
                         Scenario3 scenario = scenarioManager.GetScenario3();
 
                         scenario.GetObjectBorrowColleague().SetActive(true);
-                        GameObject doorOpenAudioSource = GameObject.Instantiate((GameObject)Resources.Load("Sounds/DoorOpen"));
+                        GameObject doorOpenAudioSource = GameObject.Instantiate(Resources.Load<GameObject>("Sounds/DoorOpen"));
                         doorOpenAudioSource.transform.position = scenario.GetObjectBorrowColleague().transform.position;
 
                         scenarioManager.StartDialogue(
@@ -173,7 +173,7 @@ public class TransitionManager : Singleton<TransitionManager>
                         dynamic scenario = scenarioManager.GetCurrentScenario();
                         scenario.GetObjectBorrowColleague().SetActive(false);
 
-                        GameObject doorCloseAudioSource = GameObject.Instantiate((GameObject)Resources.Load("Sounds/DoorClose"));
+                        GameObject doorCloseAudioSource = GameObject.Instantiate(Resources.Load<GameObject>("Sounds/DoorClose"));
                         doorCloseAudioSource.transform.position = scenario.GetObjectBorrowColleague().transform.position;
                     }
 
@@ -239,7 +239,7 @@ public class TransitionManager : Singleton<TransitionManager>
                             0
                         );
 
-                        GameObject vomitAudioSource = GameObject.Instantiate((GameObject)Resources.Load("Sounds/Vomit"));
+                        GameObject vomitAudioSource = GameObject.Instantiate(Resources.Load<GameObject>("Sounds/Vomit"));
                         vomitAudioSource.transform.position = scenario.GetPatientAnchor().transform.position;
 
                         scenario.DisableDropzoneSicknessBag();
@@ -258,7 +258,7 @@ public class TransitionManager : Singleton<TransitionManager>
 
                     if (scenarioManager != null)
                     {
-                        GameObject vomitAudioSource = GameObject.Instantiate((GameObject)Resources.Load("Sounds/Vomit"));
+                        GameObject vomitAudioSource = GameObject.Instantiate(Resources.Load<GameObject>("Sounds/Vomit"));
                         vomitAudioSource.transform.position = scenario.GetPatientAnchor().transform.position;
 
                         scenario.DisableDropzoneSicknessBag();
