@@ -33,7 +33,7 @@ public class DialogueAnswerElement : MonoBehaviour
         }
         else
         {
-            _dialogueViewController = (DialogueViewController)dialogueViewControllObj.GetComponent("DialogueViewController");
+            _dialogueViewController = dialogueViewControllObj.GetComponent<DialogueViewController>();
             if (_dialogueViewController == null)
             {
                 Debug.Log("DialogueAnswerElement::Awake() could not find Dialogue View Controller Component.");
@@ -48,7 +48,7 @@ public class DialogueAnswerElement : MonoBehaviour
         }
         else
         {
-            _soundManager = (SoundManager)tempSound.GetComponent("SoundManager");
+            _soundManager = tempSound.GetComponent<SoundManager>();
 
             if (_soundManager == null)
             {

@@ -23,7 +23,7 @@ public class DialogueButtonElement : MonoBehaviour
         }
         else
         {
-            _soundManager = (SoundManager)tempSound.GetComponent("SoundManager");
+            _soundManager = tempSound.GetComponent<SoundManager>();
 
             if (_soundManager == null)
             {
@@ -36,7 +36,7 @@ public class DialogueButtonElement : MonoBehaviour
     {
         // The button is fetched in Start, so SetInteractable or BecomeTextElement called before
         // Start uses the inspector value, which may be null.
-        _button = (Button)gameObject.GetComponent("Button");
+        _button = gameObject.GetComponent<Button>();
         if (_button == null)
         {
             Debug.Log("DialogueButtonElement::Start() Cannot get _button component from gameObject");

@@ -60,7 +60,7 @@ public class DialogueViewController : MonoBehaviour
             _dialogueMgr = null;
             return;
         } else {
-            _dialogueMgr = dialogueManagerGameObject.GetComponent("NewDialogueManager") as NewDialogueManager;
+            _dialogueMgr = dialogueManagerGameObject.GetComponent<NewDialogueManager>();
             if(_dialogueMgr == null) {
                 Debug.Log("DialogueViewController::Awake() could not find Dialogue Manager Component.");
                 return;
@@ -72,7 +72,7 @@ public class DialogueViewController : MonoBehaviour
             _timeMgr = null;
             return;
         } else {
-            _timeMgr = timeManagerGameObject.GetComponent("TimeManager") as TimeManager;
+            _timeMgr = timeManagerGameObject.GetComponent<TimeManager>();
             if(_timeMgr == null) {
                 Debug.Log("DialogueViewController::Awake() could not find Time Manager Component.");
                 return;
@@ -84,7 +84,7 @@ public class DialogueViewController : MonoBehaviour
             _soundManager = null;
             return;
         } else {
-            _soundManager = soundManagerGameObject.GetComponent("SoundManager") as SoundManager;
+            _soundManager = soundManagerGameObject.GetComponent<SoundManager>();
             if(_soundManager == null) {
                 Debug.Log("DialogueViewController::Awake() could not find Sound Manager Component.");
                 return;
@@ -259,8 +259,8 @@ public class DialogueViewController : MonoBehaviour
                         string[] keywords = splitText[1].Split(' ', System.StringSplitOptions.None);
                         foreach(string key in keywords) {
                                 GameObject newMessagePrefab = Instantiate(Resources.Load("DialogueManager/DialogueButtonElement")) as GameObject;
-                                DialogueButtonElement el = newMessagePrefab.GetComponent("DialogueButtonElement") as DialogueButtonElement;
-                                Text newMessageText = newMessagePrefab.GetComponent("Text") as Text;
+                                DialogueButtonElement el = newMessagePrefab.GetComponent<DialogueButtonElement>();
+                                Text newMessageText = newMessagePrefab.GetComponent<Text>();
 
                                 // Info buttons start non-interactable; each is stored with its
                                 // keyword so ReactToLearnedInformation can turn it into text later.
@@ -277,8 +277,8 @@ public class DialogueViewController : MonoBehaviour
                         }
                     } else {
                         GameObject newMessagePrefab = Instantiate(Resources.Load("DialogueManager/DialogueButtonElement")) as GameObject;
-                        DialogueButtonElement el = newMessagePrefab.GetComponent("DialogueButtonElement") as DialogueButtonElement;
-                        Text newMessageText = newMessagePrefab.GetComponent("Text") as Text;
+                        DialogueButtonElement el = newMessagePrefab.GetComponent<DialogueButtonElement>();
+                        Text newMessageText = newMessagePrefab.GetComponent<Text>();
                         el.SetInteractable(false);
                         newMessageText.text = "ERROR";
                         Debug.Log("DialogueManager::DisplayNode() Detected wrong synthax for generating a handbook information. Generates Button with 'ERROR' as text instead.");
@@ -304,7 +304,7 @@ public class DialogueViewController : MonoBehaviour
                     Debug.Log("Voice File: " + voiceFile);
                     // The voice path is looked up under Resources/Audios; if the clip is not
                     // found, the line has no sound.
-                    var soundAsset = Resources.Load("Audios/" + voiceFile, typeof(AudioClip)) as AudioClip;
+                    var soundAsset = Resources.Load<AudioClip>("Audios/" + voiceFile);
                     if (soundAsset != null){
                         _audioSource.clip = soundAsset;
                         _audioSource.Play();
@@ -337,7 +337,7 @@ public class DialogueViewController : MonoBehaviour
             newAnswerPrefab.transform.localScale = new Vector3(1, 1, 1);
             newAnswerPrefab.transform.localPosition = new Vector3(0, 0, 0);
             newAnswerPrefab.transform.localEulerAngles = new Vector3(0, 0, 0);
-            var answScript = newAnswerPrefab.GetComponent("DialogueAnswerElement") as DialogueAnswerElement;
+            var answScript = newAnswerPrefab.GetComponent<DialogueAnswerElement>();
             answScript.SetAnswerElementType(DialogueAnswerElementType.next);
         }
         //otherwise show connections or if no connections, end the dialogue
@@ -350,7 +350,7 @@ public class DialogueViewController : MonoBehaviour
                 newAnswerPrefab.transform.localScale = new Vector3(1, 1, 1);
                 newAnswerPrefab.transform.localPosition = new Vector3(0, 0, 0);
                 newAnswerPrefab.transform.localEulerAngles = new Vector3(0, 0, 0);
-                var answScript = newAnswerPrefab.GetComponent("DialogueAnswerElement") as DialogueAnswerElement;
+                var answScript = newAnswerPrefab.GetComponent<DialogueAnswerElement>();
                 answScript.SetAnswerElementType(DialogueAnswerElementType.end);
 
 
@@ -361,7 +361,7 @@ public class DialogueViewController : MonoBehaviour
                     newAnswerPrefab.transform.localScale = new Vector3(1, 1, 1);
                     newAnswerPrefab.transform.localPosition = new Vector3(0, 0, 0);
                     newAnswerPrefab.transform.localEulerAngles = new Vector3(0, 0, 0);
-                    var answScript = newAnswerPrefab.GetComponent("DialogueAnswerElement") as DialogueAnswerElement;
+                    var answScript = newAnswerPrefab.GetComponent<DialogueAnswerElement>();
                     answScript.SetAnswerElementType(DialogueAnswerElementType.connection);
                     answScript.AssignConnection(connection.Value, connection.Key);
 

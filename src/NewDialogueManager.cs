@@ -51,7 +51,7 @@ public class NewDialogueManager : MonoBehaviour
 		}
 		else
 		{
-			_seenTracker = (DialogueSeenTracker)seenTrackerGameObj.GetComponent("DialogueSeenTracker");
+			_seenTracker = seenTrackerGameObj.GetComponent<DialogueSeenTracker>();
 			if(_seenTracker == null)
 			{
 				Debug.Log("GameManager::Awake() could not find Seen Tracker Component.");

@@ -12,7 +12,7 @@ public class TrackingListViewController : MonoBehaviour
     {
         foreach (TrackingAction action in Singleton<TrackingManager>.Instance.GetTrackingActions())
         {
-            GameObject genItem = Instantiate((GameObject) Resources.Load("TrackingListItem"));
+            GameObject genItem = Instantiate(Resources.Load<GameObject>("TrackingListItem"));
             genItem.GetComponent<TrackingListItem>().SetTrackingAction(action);
             genItem.transform.SetParent(_trackingListItemsParentTransform, false);
         }
