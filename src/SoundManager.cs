@@ -24,10 +24,9 @@ public class SoundManager : MonoBehaviour {
     public void PlayVoiceFileSound(string dialogueKey)
     {
         AudioClip clip = 
-            (AudioClip)Resources.Load (
+            Resources.Load<AudioClip> (
                 FilePathHelper.GetVoiceFileDirectory() + 
-                dialogueKey, 
-                typeof(AudioClip));
+                dialogueKey);
         
                
         // Stops even when the clip is missing, so a bad key still silences the previous line.
